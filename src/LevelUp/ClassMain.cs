@@ -8,11 +8,11 @@ using System.Collections.Generic;
 using RestSharp;
 
 using Talnelia.Licensing;
-using Talnelia.Licensing.Enum;
 
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
+using View = Autodesk.Revit.DB.View;
 
 namespace Talnelia.Revit.LevelUp
 {

@@ -2,6 +2,7 @@ using Autodesk.Revit.DB;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using View = Autodesk.Revit.DB.View;
 
 namespace Talnelia.Revit.LevelUp
 {
@@ -149,7 +150,7 @@ namespace Talnelia.Revit.LevelUp
 
                     break;
 
-                case ViewType.FloorPlan when typeToRetrieve == ViewPlanTypeToRetrieve.Floorplan:
+                case ViewType.FloorPlan when typeToRetrieve == ViewPlanTypeToRetrieve.Floor:
 
                     match = true;
 

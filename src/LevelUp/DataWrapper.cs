@@ -37,6 +37,30 @@ namespace Talnelia.Revit.LevelUp
 		}
 	}
 
+	/// <summary>
+	/// Wraps a Revit level so a list control shows its name through ToString.
+	/// </summary>
+	public class LevelWrapper
+	{
+		private Level _Level = null;
+		public LevelWrapper(Level level1)
+		{
+			_Level = level1;
+		}
+		public override string ToString()
+		{
+			if (_Level == null) return "";
+			return _Level.Name;
+		}
+		public Level TheLevel
+		{
+			get
+			{
+				return _Level;
+			}
+		}
+	}
+
 	internal class NameAndNumber
 	{
 		public string Name;

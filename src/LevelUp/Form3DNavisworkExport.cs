@@ -10,10 +10,7 @@ using Talnelia.Revit;
 using Talnelia.Revit.LevelUp.Properties;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.Exceptions;
-using Talnelia.Licensing.Model;
 using Talnelia.Controls;
-using Talnelia.Properties;
-using Talnelia.Utility;
 
 namespace Talnelia.Revit.LevelUp
 {

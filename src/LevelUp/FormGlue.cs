@@ -140,7 +140,7 @@ namespace Talnelia.Revit.LevelUp
 
         private bool IfLastSettingExists()
         {
-            _lastSettings = TheApp.ReadRegistry( TheApp.AppName, "" );
+            _lastSettings = TheApp.ReadRegistry( RegistryKeys.GlueGridColumnWidth, "" );
 
             char[] cc = { ',' };
             // The stored setting is "formWidth,gridWidth,col0,...,col6"; fewer than 9 fields are
@@ -167,7 +167,7 @@ namespace Talnelia.Revit.LevelUp
                     {
                         // A value that cannot be parsed is wiped from the registry so the next
                         // start falls back to the default size instead of failing again.
-                        TheApp.WriteRegistry( TheApp.AppName, "" );
+                        TheApp.WriteRegistry( RegistryKeys.GlueGridColumnWidth, "" );
 
                         TaskDialog.Show( "LevelUp", "Unable to initialize the application. \n" + ex.Message );
                     }
@@ -193,7 +193,7 @@ namespace Talnelia.Revit.LevelUp
             if ( _lastSettings != ssettings )
             {
                 // save these setting into registry
-                bool fok = TheApp.WriteRegistry( TheApp.AppName, ssettings );
+                bool fok = TheApp.WriteRegistry( RegistryKeys.GlueGridColumnWidth, ssettings );
                 _lastSettings = ssettings;
             }
         }
@@ -224,7 +224,7 @@ namespace Talnelia.Revit.LevelUp
                     row.Cells.Add( c );
 
                     DataGridViewTextBoxCell c2 = new();
-                    c2.Value = level.Elevation.ToString( Settings.OutputFormat );
+                    c2.Value = level.Elevation.ToString( Properties.Settings.Default.OutputFormat );
                     row.Cells.Add( c2 );
 
                     DataGridViewComboBoxCell comboBox = new();
@@ -423,19 +423,19 @@ namespace Talnelia.Revit.LevelUp
         {
             if ( NothingToMerge() )
             {
-                TaskDialogResult tr = TaskDialog.Show( "LevelUp", My.Resources.vl0002 );
+                TaskDialogResult tr = TaskDialog.Show( "LevelUp", Properties.Resources.vl0002 );
                 return false;
             }
 
             if ( cbPredefExpOptions.Items == null || cbPredefExpOptions.Items.Count == 0 )
             {
-                TaskDialogResult tr = TaskDialog.Show( "LevelUp", My.Resources.vl0003 );
+                TaskDialogResult tr = TaskDialog.Show( "LevelUp", Properties.Resources.vl0003 );
                 return false;
             }
 
             if ( !IsValidGuid( _glueMergedFolderId ))
             {
-                if ( !MyMessage.Show( Labels.doyouwishtocontinue, My.Resources.vl0004, MyMessage.MessageEnum.MsgQuestion, MyMessage.MessageButtonEnum.NoYes ) )
+                if ( !MyMessage.Show( Labels.doyouwishtocontinue, Properties.Resources.vl0004, "", "" ) )
                     return false;
             }
             
@@ -446,7 +446,7 @@ namespace Talnelia.Revit.LevelUp
                 return true;
             }
             
-            TaskDialogResult tdg = TaskDialog.Show( "LevelUp", String.Format( My.Resources.vl0005, _glueProjectId, _glueMergedFolderId, _glue2DFolderId, _glue3DFolderId ) );
+            TaskDialogResult tdg = TaskDialog.Show( "LevelUp", String.Format( Properties.Resources.vl0005, _glueProjectId, _glueMergedFolderId, _glue2DFolderId, _glue3DFolderId ) );
             return false;
         }
 
@@ -733,7 +733,7 @@ namespace Talnelia.Revit.LevelUp
 
                 if ( _glueApiCall.GlueFile( _classMain.ModelFolder, sfilenameToExport, sfolderId, out sviewCode, out sviewName ) == false )
                 {
-                    serrorMsg = string.Format( My.Resources.vl0006, sfilenameToExport );
+                    serrorMsg = string.Format( Properties.Resources.vl0006, sfilenameToExport );
                     MyUpdateExportStatus( serrorMsg );
                     f0k = false;
                 }
@@ -1443,7 +1443,7 @@ namespace Talnelia.Revit.LevelUp
 
         private void btnHelp_Click(object? sender, EventArgs e)
         {
-            System.Diagnostics.Process.Start( My.Resources.vl0007 );
+            System.Diagnostics.Process.Start( Properties.Resources.vl0007 );
         }
     }
 }

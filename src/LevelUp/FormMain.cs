@@ -12,12 +12,8 @@ using Autodesk.Revit.DB.Architecture;
 
 using RestSharp;
 using System.Web.Script.Serialization;
-using Talnelia.Forms;
 using System.Diagnostics;
-using Talnelia.Globals;
-using Talnelia.Log;
 using Talnelia;
-using Talnelia.Globals.Applications;
 using A = Talnelia.A;
 
 namespace Talnelia.Revit.LevelUp
@@ -466,9 +462,9 @@ namespace Talnelia.Revit.LevelUp
         {
             if (templateId == ElementId.InvalidElementId)
             {
-                targetCell.ToolTipText = Label.SelectTemplateLabel;
+                targetCell.ToolTipText = Labels.SelectTemplateLabel;
                 targetCell.Tag = ElementId.InvalidElementId;
-                targetCell.Value = Label.SelectTemplateLabel;
+                targetCell.Value = Labels.SelectTemplateLabel;
                 targetCell.Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
             }
             else if (templateId != null)
@@ -985,7 +981,7 @@ namespace Talnelia.Revit.LevelUp
                     }
                     else
                     {
-                        TaskDialog.Show(A.StringConstants.APP_TITLE, Label.NoPlanViewMessage);
+                        TaskDialog.Show(A.StringConstants.APP_TITLE, Labels.NoPlanViewMessage);
                         return false;
                     }
                 }
@@ -1042,9 +1038,9 @@ namespace Talnelia.Revit.LevelUp
                 }
                 else
                 {
-                    targetCell.ToolTipText = Label.SelectTemplateLabel;
+                    targetCell.ToolTipText = Labels.SelectTemplateLabel;
                     targetCell.Tag = ElementId.InvalidElementId;
-                    targetCell.Value = Label.SelectTemplateLabel;
+                    targetCell.Value = Labels.SelectTemplateLabel;
                     targetCell.Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
                 }
                 targetCell.Style.BackColor = myCellGridDirectionLevel;

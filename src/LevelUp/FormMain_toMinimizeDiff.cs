@@ -12,11 +12,7 @@ using Autodesk.Revit.DB.Architecture;
 
 using RestSharp;
 using System.Web.Script.Serialization;
-using Talnelia.Forms;
-using Talnelia.Globals;
-using Talnelia.Log;
 using Talnelia;
-using Talnelia.Globals.Applications;
 using A = Talnelia.A;
 
 #endregion // Namespaces
@@ -35,7 +31,7 @@ namespace Talnelia.Revit.LevelUp
             DataGridViewRow row1 = new DataGridViewRow();
 
             DataGridViewTextBoxCell cell0 = new DataGridViewTextBoxCell();
-            cell0.Value = Label.SelectLevelLabel;
+            cell0.Value = Labels.SelectLevelLabel;
             cell0.Style.ForeColor = System.Drawing.Color.Red;
             cell0.Style.Font = new System.Drawing.Font("Microsoft Sans Serif", 11, System.Drawing.FontStyle.Bold);
 
@@ -49,19 +45,19 @@ namespace Talnelia.Revit.LevelUp
 
             // Template button (PlanView)
             DataGridViewButtonCell cellRowHeaderA = new DataGridViewButtonCell();
-            cellRowHeaderA.ToolTipText = Label.SelectAllSelectTemplateOptionLabel;
+            cellRowHeaderA.ToolTipText = Labels.SelectAllSelectTemplateOptionLabel;
             cellRowHeaderA.Style.Alignment = DataGridViewContentAlignment.MiddleLeft;
             int columnIndexForPlanViewHeaderDockingA = row1.Cells.Add(cellRowHeaderA);
 
             // Template button (CeilingView)
             DataGridViewButtonCell cellRowHeaderB = new DataGridViewButtonCell();
-            cellRowHeaderB.ToolTipText = Label.SelectAllSelectTemplateOptionLabel;
+            cellRowHeaderB.ToolTipText = Labels.SelectAllSelectTemplateOptionLabel;
             cellRowHeaderB.Style.Alignment = DataGridViewContentAlignment.MiddleLeft; 
             row1.Cells.Add(cellRowHeaderB);
 
             // Template button (3D View)
             DataGridViewButtonCell cellRowHeaderC = new DataGridViewButtonCell();
-            cellRowHeaderC.ToolTipText = Label.SelectAllSelectTemplateOptionLabel;
+            cellRowHeaderC.ToolTipText = Labels.SelectAllSelectTemplateOptionLabel;
             cellRowHeaderC.Style.Alignment = DataGridViewContentAlignment.MiddleLeft;
             row1.Cells.Add(cellRowHeaderC);
 
@@ -284,7 +280,7 @@ namespace Talnelia.Revit.LevelUp
             DataGridViewRow row1 = new DataGridViewRow();
 
             DataGridViewTextBoxCell cell0 = new DataGridViewTextBoxCell();
-            cell0.Value = Label.SelectLevelColumnLabel;
+            cell0.Value = Labels.SelectLevelColumnLabel;
             cell0.Style.Font = new System.Drawing.Font("Microsoft Sans Serif", 11, System.Drawing.FontStyle.Bold);
 
             int tmpColumnIndexZero = row1.Cells.Add(cell0);
@@ -297,19 +293,19 @@ namespace Talnelia.Revit.LevelUp
 
             //Plan View
             DataGridViewCheckBoxCell cell1a = new DataGridViewCheckBoxCell();
-            cell1a.ToolTipText = Label.SetAllExplanationLabel;
+            cell1a.ToolTipText = Labels.SetAllExplanationLabel;
             cell1a.Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
             int tmpColumnIndexPlan = row1.Cells.Add(cell1a);
 
             //Ceiling View
             DataGridViewCheckBoxCell cell1b = new DataGridViewCheckBoxCell();
-            cell1b.ToolTipText = Label.SetAllExplanationLabel;
+            cell1b.ToolTipText = Labels.SetAllExplanationLabel;
             cell1b.Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
             int tmpColumnIndexCeiling = row1.Cells.Add(cell1b);
 
             //3D View
             DataGridViewCheckBoxCell cell1c = new DataGridViewCheckBoxCell();
-            cell1c.ToolTipText = Label.SetAllExplanationLabel;
+            cell1c.ToolTipText = Labels.SetAllExplanationLabel;
             cell1c.Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
             int tmpColumnIndex3DView = row1.Cells.Add(cell1c);
 

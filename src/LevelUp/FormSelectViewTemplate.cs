@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
+using View = Autodesk.Revit.DB.View;
 
 namespace Talnelia.Revit.LevelUp
 {

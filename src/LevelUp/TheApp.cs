@@ -180,9 +180,9 @@ namespace Talnelia.Revit.LevelUp
             // With synchronisation on, the split button's face shows whichever tool was used last.
             splitButton.IsSynchronizedWithCurrentItem = true;
 
-            _CreateViewHelp = new ContextualHelp(ContextualHelpType.Url, ProductProperties.HelpVideoCreateView);
-            _UploadAndMergeInGlueHelp = new ContextualHelp(ContextualHelpType.Url, ProductProperties.HelpVideoGlue);
-            _ExportToNavisWorksHelp = new ContextualHelp(ContextualHelpType.Url, ProductProperties.HelpVideoNavisWorks);
+            _CreateViewHelp = new ContextualHelp(ContextualHelpType.Url, CreateViewHelpVideo);
+            _UploadAndMergeInGlueHelp = new ContextualHelp(ContextualHelpType.Url, UploadAndMergeInGlueHelpVideo);
+            _ExportToNavisWorksHelp = new ContextualHelp(ContextualHelpType.Url, ExportToNavisWorksHelpVideo);
 
             // Buttons appear in the order added; CreateView is added first and made the current
             // button below.

@@ -61,5 +61,47 @@ namespace Talnelia.Revit.LevelUp.Properties
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
+        public static string vl0002
+        {
+            get
+            {
+                return ResourceManager.GetString("vl0002", resourceCulture);
+            }
+        }
+        public static string vl0003
+        {
+            get
+            {
+                return ResourceManager.GetString("vl0003", resourceCulture);
+            }
+        }
+        public static string vl0004
+        {
+            get
+            {
+                return ResourceManager.GetString("vl0004", resourceCulture);
+            }
+        }
+        public static string vl0005
+        {
+            get
+            {
+                return ResourceManager.GetString("vl0005", resourceCulture);
+            }
+        }
+        public static string vl0006
+        {
+            get
+            {
+                return ResourceManager.GetString("vl0006", resourceCulture);
+            }
+        }
+        public static string vl0007
+        {
+            get
+            {
+                return ResourceManager.GetString("vl0007", resourceCulture);
+            }
+        }
     }
 }

@@ -14,5 +14,15 @@ namespace Talnelia.Revit.LevelUp.Properties
                 return defaultInstance;
             }
         }
+
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("#,0.0###")]
+        public string OutputFormat
+        {
+            get
+            {
+                return ((string)(this["OutputFormat"]));
+            }
+        }
     }
 }

@@ -1,0 +1,7 @@
+namespace Talnelia.A
+{
+    public static class StringConstants
+    {
+        public const string APP_TITLE = "LevelUp";
+    }
+}
