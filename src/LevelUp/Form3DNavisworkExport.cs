@@ -144,10 +144,10 @@ namespace Talnelia.Revit.LevelUp
                 row.Cells.Add(cell_0);
 
                 DataGridViewTextBoxCell cell_1 = new DataGridViewTextBoxCell();
-                // The proposed file name is the view name plus ".nwd". _checkAnyFileExists reads
+                // The proposed file name is the view name plus ".nwc", as the export writes it. _checkAnyFileExists reads
                 // this cell to detect files that would be overwritten.
-                cell_1.Value = view.Name + ".nwd";
-                cell_1.ToolTipText = view.Name + ".nwd";
+                cell_1.Value = view.Name + ".nwc";
+                cell_1.ToolTipText = view.Name + ".nwc";
                 row.Cells.Add(cell_1);
 
                 // The row keeps its View3D in Tag so the export loop can find the view without
@@ -261,7 +261,7 @@ namespace Talnelia.Revit.LevelUp
         /// <summary>
         /// Builds a list of full paths for ticked rows whose file already exists in the destination
         /// folder. Each entry is prefixed with a newline, for example
-        /// "\r\nC:\Out\A.nwd\r\nC:\Out\B.nwd". Rows with an empty file name are skipped.
+        /// "\r\nC:\Out\A.nwc\r\nC:\Out\B.nwc". Rows with an empty file name are skipped.
         /// </summary>
         private string _checkAnyFileExists()
         {
