@@ -158,7 +158,7 @@ namespace Talnelia.Revit.LevelUp
             {
                 comboBoxCell.DataSource = levelsForComboBox;
                 comboBoxCell.DisplayMember = "";
-                comboBoxCell.ValueMember = "";
+                comboBoxCell.ValueMember = "TheLevel";
             }
         }
 

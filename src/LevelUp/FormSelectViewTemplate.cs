@@ -133,7 +133,7 @@ namespace Talnelia.Revit.LevelUp
             myIsRefresh = true;
 
             cboViewTemplate.DataSource = viewWra;
-            cboViewTemplate.DisplayMember = "TheName";
+            cboViewTemplate.DisplayMember = "Display";
             cboViewTemplate.ValueMember = "TheView";
 
             cboViewTemplate.SelectedIndex = FindPreviousIndex(viewWra);

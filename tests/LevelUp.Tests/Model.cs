@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Windows.Forms;
 using System.IO;
 using System.Reflection;
 using Autodesk.Revit.UI;
@@ -31,6 +33,34 @@ namespace LevelUp.Tests
             {
                 throw ex.InnerException;
             }
+        }
+
+        /// <summary>
+        /// Answers the next dialog of type T once it shows, as its user would.
+        /// </summary>
+        public static void WhenShown<T>(Action<T> answer) where T : Form
+        {
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += (sender, e) =>
+            {
+                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                if (form != null)
+                {
+                    timer.Dispose();
+                    answer(form);
+                }
+            };
+            timer.Start();
+        }
+
+        /// <summary>
+        /// Stores what the grid stores when the user picks the item shown as text: the item's
+        /// ValueMember, or the item itself without one (Mono's grid keeps the text instead).
+        /// </summary>
+        public static void Pick(DataGridViewComboBoxCell cell, string text)
+        {
+            object item = cell.Items.Cast<object>().Single(i => i.ToString() == text);
+            cell.Value = cell.ValueMember == "" ? item : System.ComponentModel.TypeDescriptor.GetProperties(item)[cell.ValueMember].GetValue(item);
         }
 
         public static T Field<T>(object target, string name)

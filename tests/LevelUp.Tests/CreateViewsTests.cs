@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Autodesk.Revit.UI.Selection;
+using Talnelia.Revit.LevelUp;
+using Xunit;
+using View = Autodesk.Revit.DB.View;
+
+namespace LevelUp.Tests
+{
+    public class CreateViewsTests : IDisposable
+    {
+        private readonly ExternalCommandData _commandData = Model.Open("three-levels.txt");
+        private Document Document => _commandData.Application.ActiveUIDocument.Document;
+
+        public void Dispose()
+        {
+            TaskDialog.Answer = null;
+        }
+
+        private T Named<T>(string name) where T : Element
+            => new FilteredElementCollector(Document).OfClass(typeof(T)).Cast<T>().Single(e => e.Name == name);
+
+        /// <summary>Builds FormMain as CreateViewCommand does and shows it.</summary>
+        private FormMain ShowFormMain(out DataGridView grid)
+        {
+            List<ViewCreationSelectionForOneLevel> selections = new List<ViewCreationSelectionForOneLevel>();
+            ElementId planTemplate = ElementId.InvalidElementId, ceilingTemplate = ElementId.InvalidElementId, template3D = ElementId.InvalidElementId;
+            FormMain form = new FormMain(_commandData, ref selections, ref planTemplate, ref ceilingTemplate, ref template3D);
+            form.Show();
+            grid = Model.Field<DataGridView>(form, "dataGridView1");
+            return form;
+        }
+
+        [Fact]
+        public void CreateViewsMakesTheTickedViewsOfALevel()
+        {
+            FormMain form = ShowFormMain(out DataGridView grid);
+            Assert.Equal(new object[] { "Roof", "Level 2", "Level 1" }, new[] { 3, 4, 5 }.Select(i => grid.Rows[i].Cells[0].Value));
+            Button createViews = Model.Field<Button>(form, "btnUpdateCore");
+            Assert.False(createViews.Enabled);
+
+            // Level 1, reference level Roof, picked in the row's box.
+            for (int column = 2; column <= 4; column++)
+                grid.Rows[5].Cells[column].Value = true;
+            Assert.True(createViews.Enabled);
+            Model.Pick((DataGridViewComboBoxCell)grid.Rows[5].Cells[5], "Roof");
+
+            // The 3D template, picked in the template dialog.
+            Model.WhenShown<FormSelectViewTemplate>(picker =>
+            {
+                ComboBox templates = Model.Field<ComboBox>(picker, "cboViewTemplate");
+                templates.SelectedIndex = templates.Items.Cast<object>().ToList().FindIndex(item => item.ToString() == "Architectural 3D");
+            });
+            Model.Call(form, "dataGridView1_CellClick", grid, new DataGridViewCellEventArgs(4, 0));
+            Assert.Equal("Architectural 3D", grid.Rows[0].Cells[4].Value);
+
+            Model.Call(form, "btnUpdateCore_Click", createViews, EventArgs.Empty);
+
+            ViewPlan plan = Named<ViewPlan>("_U_Level 1_2");
+            PlanViewRange range = plan.GetViewRange();
+            Assert.Equal(4.0, range.GetOffset(PlanViewPlane.CutPlane));
+            Assert.Equal(PlanViewRange.LevelAbove, range.GetLevelId(PlanViewPlane.TopClipPlane));
+
+            ViewPlan ceiling = Named<ViewPlan>("_U_Level 1_RCP_2");
+            Assert.Equal(ViewType.CeilingPlan, ceiling.ViewType);
+            Assert.Equal(7.5, ceiling.GetViewRange().GetOffset(PlanViewPlane.CutPlane));
+            Assert.Equal(PlanViewRange.LevelAbove, ceiling.GetViewRange().GetLevelId(PlanViewPlane.ViewDepthPlane));
+
+            View3D view3D = Named<View3D>("_U_Level 1_3");
+            BoundingBoxXYZ box = view3D.GetSectionBox();
+            Assert.Equal(0 - 0.5 - 2, box.Min.Z);
+            Assert.Equal(24 + 0.5 - 2, box.Max.Z);
+            Assert.Equal(Named<View3D>("Architectural 3D").Id, view3D.ViewTemplateId);
+            Level roof = Named<Level>("Roof");
+            Assert.True(new FilteredElementCollector(Document).OfClass(typeof(Floor)).Single(f => f.LevelId == roof.Id).IsHidden(view3D));
+            Assert.True(new FilteredElementCollector(Document).OfClass(typeof(RoofBase)).Single().IsHidden(view3D));
+
+            SelectionFilterElement filter = Named<SelectionFilterElement>("hatch-view-filter-name");
+            foreach (View view in new View[] { plan, ceiling, view3D })
+            {
+                Assert.Equal(new[] { filter.Id }, view.GetFilters());
+                Assert.False(view.GetFilterOverrides(filter.Id).IsProjectionFillPatternVisible);
+                Assert.False(view.GetFilterOverrides(filter.Id).IsCutFillPatternVisible);
+            }
+            Assert.False(form.Visible);
+        }
+    }
+}
