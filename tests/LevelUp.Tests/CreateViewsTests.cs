@@ -43,6 +43,12 @@ namespace LevelUp.Tests
             Button createViews = Model.Field<Button>(form, "btnUpdateCore");
             Assert.False(createViews.Enabled);
 
+            grid.Rows[2].Cells[3].Value = true;
+            Assert.All(new[] { 3, 4, 5 }, i => Assert.Equal(true, grid.Rows[i].Cells[3].Value));
+            grid.Rows[2].Cells[3].Value = false;
+            Assert.All(new[] { 3, 4, 5 }, i => Assert.Equal(false, grid.Rows[i].Cells[3].Value));
+            Assert.False(createViews.Enabled);
+
             // Level 1, reference level Roof, picked in the row's box.
             for (int column = 2; column <= 4; column++)
                 grid.Rows[5].Cells[column].Value = true;
@@ -87,6 +93,91 @@ namespace LevelUp.Tests
                 Assert.False(view.GetFilterOverrides(filter.Id).IsCutFillPatternVisible);
             }
             Assert.False(form.Visible);
+        }
+
+        [Fact]
+        public void APickedBoxCropsThePlanAndBoundsThe3DView()
+        {
+            // The user starts in a 3D view; picking makes the first floor plan active.
+            _commandData.Application.ActiveUIDocument.ActiveView = Named<View3D>("{3D}");
+            CreateViewCommand command = new CreateViewCommand();
+            List<ViewCreationSelectionForOneLevel> selections = Model.Field<List<ViewCreationSelectionForOneLevel>>(command, "viewCreationSelections");
+            ElementId planTemplate = ElementId.InvalidElementId, ceilingTemplate = ElementId.InvalidElementId, template3D = ElementId.InvalidElementId;
+            FormMain form = new FormMain(_commandData, ref selections, ref planTemplate, ref ceilingTemplate, ref template3D);
+            typeof(CreateViewCommand).GetField("formFloors", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(command, form);
+
+            Model.WhenShown<FormMain>(shown =>
+            {
+                DataGridView grid = Model.Field<DataGridView>(shown, "dataGridView1");
+                grid.Rows[5].Cells[2].Value = true;
+                grid.Rows[5].Cells[4].Value = true;
+                Model.Call(shown, "button1_Click", null, EventArgs.Empty);
+            });
+            object exit = Model.Call(command, "DisplayFormFloors");
+            Assert.Equal(ExitCommand.PickBox, exit);
+            Assert.Equal("Level 1", _commandData.Application.ActiveUIDocument.ActiveView.Name);
+
+            Model.WhenShown<FormPlanViewWarning>(warning => warning.DialogResult = DialogResult.OK);
+            object[] pick = { exit, _commandData, null };
+            Assert.Equal(ExitCommand.Continue, Model.Call(command, "ProcessFormFloorsExitReason", pick));
+            form.SetPickedBox((PickedBox)pick[2]);
+
+            System.Drawing.Color pickColour = System.Drawing.Color.Empty;
+            bool stillTicked = false;
+            Model.WhenShown<FormMain>(shown =>
+            {
+                pickColour = Model.Field<Button>(shown, "button4").BackColor;
+                stillTicked = (bool)Model.Field<DataGridView>(shown, "dataGridView1").Rows[5].Cells[4].Value;
+                Model.Call(shown, "btnUpdateCore_Click", null, EventArgs.Empty);
+            });
+            Model.Call(command, "DisplayFormFloors");
+            Assert.Equal(System.Drawing.Color.Green, pickColour);
+            Assert.True(stillTicked);
+
+            Curve[] crop = Named<ViewPlan>("_U_Level 1_2").GetCropRegionShapeManager().GetCropShape().Single().ToArray();
+            Assert.Equal(new[] { 5.0, 50.0 }, crop.Select(c => c.GetEndPoint(0).X).Distinct().OrderBy(x => x));
+            Assert.Equal(new[] { 5.0, 35.0 }, crop.Select(c => c.GetEndPoint(0).Y).Distinct().OrderBy(y => y));
+            BoundingBoxXYZ box = Named<View3D>("_U_Level 1_3").GetSectionBox();
+            Assert.Equal(new[] { 5.0, 5.0, 50.0, 35.0 }, new[] { box.Min.X, box.Min.Y, box.Max.X, box.Max.Y });
+        }
+
+        [Fact]
+        public void ACancelledPickLeavesNoBox()
+        {
+            ExternalCommandData commandData = Model.Open("templates.txt");
+            string cancelled = null;
+            TaskDialog.Answer = (title, text) => { cancelled = title; return TaskDialogResult.Close; };
+            Model.WhenShown<FormPlanViewWarning>(warning => warning.DialogResult = DialogResult.OK);
+            object[] pick = { ExitCommand.PickBox, commandData, null };
+
+            Assert.Equal(ExitCommand.Continue, Model.Call(new CreateViewCommand(), "ProcessFormFloorsExitReason", pick));
+            Assert.Null(pick[2]);
+            Assert.Equal("Element Selection Canceled", cancelled);
+        }
+
+        [Fact]
+        public void TheNamingButtonSetsThePrefixAndContractorTypeOfNewViews()
+        {
+            FormMain form = ShowFormMain(out DataGridView grid);
+            try
+            {
+                Model.WhenShown<FormCustomizeViewNaming>(naming =>
+                {
+                    Model.Field<TextBox>(naming, "textBoxPrefix").Text = "X_";
+                    Model.Field<ComboBox>(naming, "comboBoxContractorType").SelectedItem = "Mechanical";
+                    Model.Field<Button>(naming, "buttonOK").PerformClick();
+                });
+                Model.Call(form, "customizeViewNamingsToolStripMenuItem_Click", null, EventArgs.Empty);
+                grid.Rows[4].Cells[2].Value = true;
+                Model.Call(form, "btnUpdateCore_Click", null, EventArgs.Empty);
+
+                Assert.Equal("Level 2", Named<ViewPlan>("X_Level 2_M_2").GenLevel.Name);
+            }
+            finally
+            {
+                TheApp.WriteRegistry("ViewNamingPrefix", "_U_");
+                TheApp.WriteRegistry("ViewNamingContractorType", "");
+            }
         }
     }
 }

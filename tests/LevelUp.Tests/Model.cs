@@ -38,12 +38,12 @@ namespace LevelUp.Tests
         /// <summary>
         /// Answers the next dialog of type T once it shows, as its user would.
         /// </summary>
-        public static void WhenShown<T>(Action<T> answer) where T : Form
+        public static void WhenShown<T>(Action<T> answer, Func<T, bool> which = null) where T : Form
         {
             Timer timer = new Timer { Interval = 50 };
             timer.Tick += (sender, e) =>
             {
-                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && (which == null || which(f)));
                 if (form != null)
                 {
                     timer.Dispose();
@@ -61,6 +61,18 @@ namespace LevelUp.Tests
         {
             object item = cell.Items.Cast<object>().Single(i => i.ToString() == text);
             cell.Value = cell.ValueMember == "" ? item : System.ComponentModel.TypeDescriptor.GetProperties(item)[cell.ValueMember].GetValue(item);
+        }
+
+        /// <summary>
+        /// Chooses the file in the next file dialog, as its user would.
+        /// </summary>
+        public static void WhenFileDialogShown(string fileName)
+        {
+            WhenShown<Form>(dialog =>
+            {
+                dialog.Controls.OfType<ComboBox>().Single(box => box.Text == "").Text = fileName;
+                dialog.Controls.OfType<Button>().Single(button => button.Text == "Open").PerformClick();
+            }, form => form.GetType().DeclaringType == typeof(CommonDialog));
         }
 
         public static T Field<T>(object target, string name)
