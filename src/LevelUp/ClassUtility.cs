@@ -97,8 +97,8 @@ namespace Talnelia.Revit.LevelUp
             // DisplayMember and ValueMember name properties of ViewWrapper, so renaming those
             // properties silently breaks the binding.
             comboBox.DataSource = viewItems;
-            comboBox.DisplayMember = "DisplayString";
-            comboBox.ValueMember = "Id";
+            comboBox.DisplayMember = "Display";
+            comboBox.ValueMember = "TheView";
         }
 
 

@@ -300,11 +300,11 @@ namespace Talnelia.Revit.LevelUp
 
             if ( comboBox != null )
             {
-                // Display is the view name and the value member is DGuid, so cell values are
-                // ViewWrapper keys rather than View objects.
+                // Display is the view name and the value member is the view itself, so cell values
+                // are View objects, as GetViewFrom reads them.
                 comboBox.DataSource = v2ds;
-                comboBox.DisplayMember = "Name";
-                comboBox.ValueMember = "DGuid";
+                comboBox.DisplayMember = "Display";
+                comboBox.ValueMember = "TheView";
             }
         }
 
@@ -336,8 +336,8 @@ namespace Talnelia.Revit.LevelUp
             }
 
             comboBox.DataSource    = v2ds;
-            comboBox.DisplayMember = "Name";
-            comboBox.ValueMember   = "DGuid";
+            comboBox.DisplayMember = "Display";
+            comboBox.ValueMember   = "TheView";
         }
 
         // look for the section of the view code in front of the given code

@@ -299,9 +299,9 @@ namespace Talnelia.Revit.LevelUp
             node = treeView.Nodes.Add( item.object_id, HttpUtility.UrlDecode( item.name ), 0, 0 );
           }
 
-          // Tag layout read by ReadNodeTag and AfterSelect: [0] marker, [1] object id, [4] name
+          // Tag layout read by ReadNodeTag and AfterSelect: [0] folder type, [1] object id, [4] name
           // still URL-encoded, which is decoded when read.
-          node.Tag = $"file;{item.object_id};{item.version_id};{item.version};{item.name}";
+          node.Tag = $"{Cf.k3DFolder};{item.object_id};{item.version_id};{item.version};{item.name}";
 
           if ( item.folder_contents != null )
           {

@@ -132,10 +132,11 @@ namespace Talnelia.Revit.LevelUp {
                 return gluePassword;
             }
         }
-        /// <summary>Read Company Id, PartnerUserId, Glue Password from Window Registry for the previous Glue Call
+        /// <summary>Read Company Id, PartnerUserId, Glue Password and the service root from Window Registry for the previous Glue Call
         /// </summary>
         private void ReadRegistryAfterComponentDitialog() {
             Utility.ModifyRegistry.ModifyRegistry m = new Utility.ModifyRegistry.ModifyRegistry();
+            webGlueHostUrl = m.Read("HostUrl", webGlueHostUrl);
             glueCompanyId = m.Read("CompanyId", "");
             gluePartnerUserId = m.Read("UserId", "");
             apiKey = "apiKey";
@@ -964,9 +965,8 @@ namespace Talnelia.Revit.LevelUp {
             bool rv = true;
             // 2,000,000 bytes per chunk in decimal units, not 2,097,152.
             int chunkSize = 2000000;   //2MB chunk size
-            // fileFolder must end with a separator because the name is appended directly: C:\m\
-            // plus a.rvt gives C:\m\a.rvt.
-            string pathFile = fileFolder + fileNameOnly;
+            // The name is joined to fileFolder whether or not the folder ends with a separator.
+            string pathFile = System.IO.Path.Combine(fileFolder, fileNameOnly);
             // Returns null if the file cannot be read, and BlockCopy below then throws for any
             // non-empty file.
             byte[] byteArrayData = readFileToBuffer(pathFile);

@@ -30,13 +30,13 @@ namespace Autodesk.Revit.DB
         public bool CropBoxActive { get; set; }
         public BoundingBoxUV Outline => new BoundingBoxUV();
 
-        /// <summary>As in Revit, a name that another view of the document has is refused.</summary>
+        /// <summary>As in Revit, a name that another view of the same type has is refused.</summary>
         public override string Name
         {
             get { return base.Name; }
             set
             {
-                if (Document.elements.OfType<View>().Any(v => v != this && v.Name == value))
+                if (Document.elements.OfType<View>().Any(v => v != this && v.ViewType == ViewType && v.Name == value))
                     throw new Autodesk.Revit.Exceptions.ArgumentException("Name must be unique. The name \"" + value + "\" is already in use.");
                 base.Name = value;
             }
@@ -69,7 +69,7 @@ namespace Autodesk.Revit.DB
         internal string FreeName(string stem)
         {
             string name = stem;
-            for (int i = 1; Document.elements.OfType<View>().Any(v => v.Name == name); i++)
+            for (int i = 1; Document.elements.OfType<View>().Any(v => v.ViewType == ViewType && v.Name == name); i++)
                 name = stem + " " + i;
             return name;
         }

@@ -144,7 +144,7 @@ namespace LevelUp.Tests
         [Fact]
         public void ACancelledPickLeavesNoBox()
         {
-            ExternalCommandData commandData = Model.Open("templates.txt");
+            ExternalCommandData commandData = Model.Open("bare.txt");
             string cancelled = null;
             TaskDialog.Answer = (title, text) => { cancelled = title; return TaskDialogResult.Close; };
             Model.WhenShown<FormPlanViewWarning>(warning => warning.DialogResult = DialogResult.OK);

@@ -38,7 +38,7 @@ namespace LevelUp.Tests
         /// <summary>
         /// Answers the next dialog of type T once it shows, as its user would.
         /// </summary>
-        public static void WhenShown<T>(Action<T> answer, Func<T, bool> which = null) where T : Form
+        public static IDisposable WhenShown<T>(Action<T> answer, Func<T, bool> which = null) where T : Form
         {
             Timer timer = new Timer { Interval = 50 };
             timer.Tick += (sender, e) =>
@@ -51,6 +51,7 @@ namespace LevelUp.Tests
                 }
             };
             timer.Start();
+            return timer;
         }
 
         /// <summary>
