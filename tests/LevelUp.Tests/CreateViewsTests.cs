@@ -21,9 +21,6 @@ namespace LevelUp.Tests
             TaskDialog.Answer = null;
         }
 
-        private T Named<T>(string name) where T : Element
-            => new FilteredElementCollector(Document).OfClass(typeof(T)).Cast<T>().Single(e => e.Name == name);
-
         /// <summary>Builds FormMain as CreateViewCommand does and shows it.</summary>
         private FormMain ShowFormMain(out DataGridView grid)
         {
@@ -66,26 +63,26 @@ namespace LevelUp.Tests
 
             Model.Call(form, "btnUpdateCore_Click", createViews, EventArgs.Empty);
 
-            ViewPlan plan = Named<ViewPlan>("_U_Level 1_2");
+            ViewPlan plan = Model.Named<ViewPlan>(Document, "_U_Level 1_2");
             PlanViewRange range = plan.GetViewRange();
             Assert.Equal(4.0, range.GetOffset(PlanViewPlane.CutPlane));
             Assert.Equal(PlanViewRange.LevelAbove, range.GetLevelId(PlanViewPlane.TopClipPlane));
 
-            ViewPlan ceiling = Named<ViewPlan>("_U_Level 1_RCP_2");
+            ViewPlan ceiling = Model.Named<ViewPlan>(Document, "_U_Level 1_RCP_2");
             Assert.Equal(ViewType.CeilingPlan, ceiling.ViewType);
             Assert.Equal(7.5, ceiling.GetViewRange().GetOffset(PlanViewPlane.CutPlane));
             Assert.Equal(PlanViewRange.LevelAbove, ceiling.GetViewRange().GetLevelId(PlanViewPlane.ViewDepthPlane));
 
-            View3D view3D = Named<View3D>("_U_Level 1_3");
+            View3D view3D = Model.Named<View3D>(Document, "_U_Level 1_3");
             BoundingBoxXYZ box = view3D.GetSectionBox();
             Assert.Equal(0 - 0.5 - 2, box.Min.Z);
             Assert.Equal(24 + 0.5 - 2, box.Max.Z);
-            Assert.Equal(Named<View3D>("Architectural 3D").Id, view3D.ViewTemplateId);
-            Level roof = Named<Level>("Roof");
+            Assert.Equal(Model.Named<View3D>(Document, "Architectural 3D").Id, view3D.ViewTemplateId);
+            Level roof = Model.Named<Level>(Document, "Roof");
             Assert.True(new FilteredElementCollector(Document).OfClass(typeof(Floor)).Single(f => f.LevelId == roof.Id).IsHidden(view3D));
             Assert.True(new FilteredElementCollector(Document).OfClass(typeof(RoofBase)).Single().IsHidden(view3D));
 
-            SelectionFilterElement filter = Named<SelectionFilterElement>("hatch-view-filter-name");
+            SelectionFilterElement filter = Model.Named<SelectionFilterElement>(Document, "hatch-view-filter-name");
             foreach (View view in new View[] { plan, ceiling, view3D })
             {
                 Assert.Equal(new[] { filter.Id }, view.GetFilters());
@@ -99,7 +96,7 @@ namespace LevelUp.Tests
         public void APickedBoxCropsThePlanAndBoundsThe3DView()
         {
             // The user starts in a 3D view; picking makes the first floor plan active.
-            _commandData.Application.ActiveUIDocument.ActiveView = Named<View3D>("{3D}");
+            _commandData.Application.ActiveUIDocument.ActiveView = Model.Named<View3D>(Document, "{3D}");
             CreateViewCommand command = new CreateViewCommand();
             List<ViewCreationSelectionForOneLevel> selections = Model.Field<List<ViewCreationSelectionForOneLevel>>(command, "viewCreationSelections");
             ElementId planTemplate = ElementId.InvalidElementId, ceilingTemplate = ElementId.InvalidElementId, template3D = ElementId.InvalidElementId;
@@ -134,10 +131,10 @@ namespace LevelUp.Tests
             Assert.Equal(System.Drawing.Color.Green, pickColour);
             Assert.True(stillTicked);
 
-            Curve[] crop = Named<ViewPlan>("_U_Level 1_2").GetCropRegionShapeManager().GetCropShape().Single().ToArray();
+            Curve[] crop = Model.Named<ViewPlan>(Document, "_U_Level 1_2").GetCropRegionShapeManager().GetCropShape().Single().ToArray();
             Assert.Equal(new[] { 5.0, 50.0 }, crop.Select(c => c.GetEndPoint(0).X).Distinct().OrderBy(x => x));
             Assert.Equal(new[] { 5.0, 35.0 }, crop.Select(c => c.GetEndPoint(0).Y).Distinct().OrderBy(y => y));
-            BoundingBoxXYZ box = Named<View3D>("_U_Level 1_3").GetSectionBox();
+            BoundingBoxXYZ box = Model.Named<View3D>(Document, "_U_Level 1_3").GetSectionBox();
             Assert.Equal(new[] { 5.0, 5.0, 50.0, 35.0 }, new[] { box.Min.X, box.Min.Y, box.Max.X, box.Max.Y });
         }
 
@@ -171,7 +168,7 @@ namespace LevelUp.Tests
                 grid.Rows[4].Cells[2].Value = true;
                 Model.Call(form, "btnUpdateCore_Click", null, EventArgs.Empty);
 
-                Assert.Equal("Level 2", Named<ViewPlan>("X_Level 2_M_2").GenLevel.Name);
+                Assert.Equal("Level 2", Model.Named<ViewPlan>(Document, "X_Level 2_M_2").GenLevel.Name);
             }
             finally
             {

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.IO;
 using System.Reflection;
+using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 
 namespace LevelUp.Tests
@@ -22,6 +23,10 @@ namespace LevelUp.Tests
             application.OpenAndActivateDocument(Path(name));
             return new ExternalCommandData(application);
         }
+
+        /// <summary>The document's element of that class and name.</summary>
+        public static T Named<T>(Document document, string name) where T : Element
+            => new FilteredElementCollector(document).OfClass(typeof(T)).Cast<T>().Single(e => e.Name == name);
 
         public static object Call(object target, string method, params object[] args)
         {

@@ -27,9 +27,6 @@ namespace LevelUp.Tests
 
         private Document Document => _commandData.Application.ActiveUIDocument.Document;
 
-        private T Named<T>(string name) where T : Element
-            => new FilteredElementCollector(Document).OfClass(typeof(T)).Cast<T>().Single(e => e.Name == name);
-
         private ViewPlan NewFloorPlan(Level level, Level reference)
         {
             _main.UpdateViewNames();
@@ -39,7 +36,7 @@ namespace LevelUp.Tests
         [Fact]
         public void ATakenViewNameGetsTheNextNumber()
         {
-            Level level1 = Named<Level>("Level 1"), level2 = Named<Level>("Level 2");
+            Level level1 = Model.Named<Level>(Document, "Level 1"), level2 = Model.Named<Level>(Document, "Level 2");
             Assert.Equal("_U_Level 1_2", NewFloorPlan(level1, level2).ViewName);
             ViewPlan second = NewFloorPlan(level1, level2);
             Assert.Equal("_U_Level 1_2 (1)", second.ViewName);
@@ -55,7 +52,7 @@ namespace LevelUp.Tests
         [Fact]
         public void TheTopLevelGetsHalfTheCutOffsetAndAnUnlimitedCeilingRange()
         {
-            Level roof = Named<Level>("Roof");
+            Level roof = Model.Named<Level>(Document, "Roof");
             PlanViewRange plan = NewFloorPlan(roof, roof).GetViewRange();
             Assert.Equal(2.0, plan.GetOffset(PlanViewPlane.CutPlane));
 
@@ -69,7 +66,7 @@ namespace LevelUp.Tests
         [Fact]
         public void TheNextLevelOfTheTopLevelIsItself()
         {
-            Level level1 = Named<Level>("Level 1"), roof = Named<Level>("Roof");
+            Level level1 = Model.Named<Level>(Document, "Level 1"), roof = Model.Named<Level>(Document, "Roof");
             Assert.Equal("Level 2", _main.GetNextLevel(level1.Id).Name);
             Assert.Same(roof, _main.GetNextLevel(roof.Id));
             Assert.Null(_main.GetNextLevel(ElementId.InvalidElementId));
