@@ -65,8 +65,6 @@ namespace Autodesk.Revit.DB
         public XYZ Min { get; set; } = new XYZ(0, 0, 0);
         public XYZ Max { get; set; } = new XYZ(0, 0, 0);
 
-        public XYZ get_Bounds(int bound) => bound == 0 ? Min : Max;
-
         public void set_Bounds(int bound, XYZ value)
         {
             if (bound == 0) Min = value; else Max = value;
@@ -160,7 +158,6 @@ namespace Autodesk.Revit.DB
         }
 
         public FilteredElementCollector OfClass(Type type) => WherePasses(new ElementClassFilter(type));
-        public FilteredElementCollector OfCategory(BuiltInCategory category) => WherePasses(new ElementCategoryFilter(category));
 
         public FilteredElementCollector WherePasses(ElementFilter filter)
         {

@@ -76,7 +76,6 @@ namespace Autodesk.Revit.DB
         private object _value;
 
         public double AsDouble() => _value is double d ? d : 0.0;
-        public ElementId AsElementId() => _value as ElementId ?? ElementId.InvalidElementId;
         public bool Set(double value) { _value = value; return true; }
         public bool Set(ElementId value) { _value = value; return true; }
     }
@@ -155,8 +154,6 @@ namespace Autodesk.Revit.DB
         private ElementId _activeLocationId = ElementId.InvalidElementId;
 
         public string PathName { get; internal set; } = "";
-        public string Title => Path.GetFileNameWithoutExtension(PathName);
-        public bool IsClosed { get; private set; }
         public Autodesk.Revit.Creation.Document Create { get; } = new Autodesk.Revit.Creation.Document();
 
         public View ActiveView
@@ -185,11 +182,7 @@ namespace Autodesk.Revit.DB
 
         public Units GetUnits() => new Units();
 
-        public bool Close()
-        {
-            IsClosed = true;
-            return true;
-        }
+        public bool Close() => true;
 
         /// <summary>Writes the DWG export of the given views into folder/name (".dwg" added when the name has none).</summary>
         public bool Export(string folder, string name, ICollection<ElementId> views, DWGExportOptions options)

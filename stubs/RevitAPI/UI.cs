@@ -121,41 +121,27 @@ namespace Autodesk.Revit.UI
 
         public string Name { get; }
         public string Title { get; set; }
-        public List<RibbonItem> Items { get; } = new List<RibbonItem>();
-
         public RibbonItem AddItem(RibbonItemData itemData)
-        {
-            RibbonItem item = itemData is SplitButtonData ? new SplitButton(itemData) : (RibbonItem)new PushButton((PushButtonData)itemData);
-            Items.Add(item);
-            return item;
-        }
+            => itemData is SplitButtonData ? new SplitButton() : (RibbonItem)new PushButton();
     }
 
     public enum ContextualHelpType { Url, ChmFile, ContextId, HelpFile }
 
     public class ContextualHelp
     {
-        public ContextualHelp(ContextualHelpType helpType, string helpPath) { HelpType = helpType; HelpPath = helpPath; }
-
-        public ContextualHelpType HelpType { get; }
-        public string HelpPath { get; }
+        public ContextualHelp(ContextualHelpType helpType, string helpPath) { }
     }
 
     public abstract class RibbonItemData
     {
-        protected RibbonItemData(string name, string text) { Name = name; Text = text; }
-
-        public string Name { get; }
-        public string Text { get; }
         public string ToolTip { get; set; }
-        public ContextualHelp ContextualHelp { get; private set; }
 
-        public void SetContextualHelp(ContextualHelp help) { ContextualHelp = help; }
+        public void SetContextualHelp(ContextualHelp help) { }
     }
 
     public class SplitButtonData : RibbonItemData
     {
-        public SplitButtonData(string name, string text) : base(name, text) { }
+        public SplitButtonData(string name, string text) { }
     }
 
     public class PushButtonData : RibbonItemData
@@ -163,14 +149,8 @@ namespace Autodesk.Revit.UI
         // Kept as object so that this type loads where WPF is missing.
         private object _largeImage;
 
-        public PushButtonData(string name, string text, string assemblyName, string className) : base(name, text)
-        {
-            AssemblyName = assemblyName;
-            ClassName = className;
-        }
+        public PushButtonData(string name, string text, string assemblyName, string className) { }
 
-        public string AssemblyName { get; }
-        public string ClassName { get; }
         public string AvailabilityClassName { get; set; }
 
         public System.Windows.Media.ImageSource LargeImage
@@ -182,32 +162,22 @@ namespace Autodesk.Revit.UI
 
     public abstract class RibbonItem
     {
-        public ContextualHelp ContextualHelp { get; private set; }
-
-        public void SetContextualHelp(ContextualHelp help) { ContextualHelp = help; }
+        public void SetContextualHelp(ContextualHelp help) { }
     }
 
     public class PushButton : RibbonItem
     {
-        internal PushButton(PushButtonData data) { Data = data; SetContextualHelp(data.ContextualHelp); }
-
-        public PushButtonData Data { get; }
+        internal PushButton() { }
     }
 
     public class SplitButton : RibbonItem
     {
-        internal SplitButton(RibbonItemData data) { }
+        internal SplitButton() { }
 
         public bool IsSynchronizedWithCurrentItem { get; set; }
         public PushButton CurrentButton { get; set; }
-        public List<PushButton> Items { get; } = new List<PushButton>();
 
-        public PushButton AddPushButton(PushButtonData buttonData)
-        {
-            PushButton button = new PushButton(buttonData);
-            Items.Add(button);
-            return button;
-        }
+        public PushButton AddPushButton(PushButtonData buttonData) => new PushButton();
     }
 }
 

@@ -177,7 +177,6 @@ namespace Autodesk.Revit.DB
     {
         public static readonly ElementId Current = new ElementId(-2);
         public static readonly ElementId LevelAbove = new ElementId(-3);
-        public static readonly ElementId LevelBelow = new ElementId(-4);
         public static readonly ElementId Unlimited = new ElementId(-5);
 
         private Dictionary<PlanViewPlane, ElementId> _levels = new Dictionary<PlanViewPlane, ElementId>
@@ -238,11 +237,8 @@ namespace Autodesk.Revit.DB
     public class View3D : View
     {
         private BoundingBoxXYZ _sectionBox = new BoundingBoxXYZ { Min = new XYZ(-1000, -1000, -1000), Max = new XYZ(1000, 1000, 1000) };
-        private ViewOrientation3D _orientation;
 
         internal View3D(bool isTemplate) : base(ViewType.ThreeD, null, isTemplate) { }
-
-        public bool IsSectionBoxActive { get; set; }
 
         public static View3D CreateIsometric(Document document, ElementId viewFamilyTypeId)
         {
@@ -261,25 +257,14 @@ namespace Autodesk.Revit.DB
             if (box.Min.X >= box.Max.X || box.Min.Y >= box.Max.Y || box.Min.Z >= box.Max.Z)
                 throw new Autodesk.Revit.Exceptions.ArgumentException("The section box is empty.");
             _sectionBox = box.Copy();
-            IsSectionBoxActive = true;
         }
 
-        public void SetOrientation(ViewOrientation3D orientation) { _orientation = orientation; }
-        public ViewOrientation3D GetOrientation() => _orientation;
+        public void SetOrientation(ViewOrientation3D orientation) { }
     }
 
     public class ViewOrientation3D
     {
-        public ViewOrientation3D(XYZ eyePosition, XYZ upDirection, XYZ forwardDirection)
-        {
-            EyePosition = eyePosition;
-            UpDirection = upDirection;
-            ForwardDirection = forwardDirection;
-        }
-
-        public XYZ EyePosition { get; }
-        public XYZ UpDirection { get; }
-        public XYZ ForwardDirection { get; }
+        public ViewOrientation3D(XYZ eyePosition, XYZ upDirection, XYZ forwardDirection) { }
     }
 
     public class OverrideGraphicSettings
