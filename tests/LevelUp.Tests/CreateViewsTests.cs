@@ -22,11 +22,15 @@ namespace LevelUp.Tests
         }
 
         /// <summary>Builds FormMain as CreateViewCommand does and shows it.</summary>
+        private FormMain NewFormMain(List<ViewCreationSelectionForOneLevel> selections)
+        {
+            ElementId planTemplate = ElementId.InvalidElementId, ceilingTemplate = ElementId.InvalidElementId, template3D = ElementId.InvalidElementId;
+            return new FormMain(_commandData, ref selections, ref planTemplate, ref ceilingTemplate, ref template3D);
+        }
+
         private FormMain ShowFormMain(out DataGridView grid)
         {
-            List<ViewCreationSelectionForOneLevel> selections = new List<ViewCreationSelectionForOneLevel>();
-            ElementId planTemplate = ElementId.InvalidElementId, ceilingTemplate = ElementId.InvalidElementId, template3D = ElementId.InvalidElementId;
-            FormMain form = new FormMain(_commandData, ref selections, ref planTemplate, ref ceilingTemplate, ref template3D);
+            FormMain form = NewFormMain(new List<ViewCreationSelectionForOneLevel>());
             form.Show();
             grid = Model.Field<DataGridView>(form, "dataGridView1");
             return form;
@@ -98,9 +102,7 @@ namespace LevelUp.Tests
             // The user starts in a 3D view; picking makes the first floor plan active.
             _commandData.Application.ActiveUIDocument.ActiveView = Model.Named<View3D>(Document, "{3D}");
             CreateViewCommand command = new CreateViewCommand();
-            List<ViewCreationSelectionForOneLevel> selections = Model.Field<List<ViewCreationSelectionForOneLevel>>(command, "viewCreationSelections");
-            ElementId planTemplate = ElementId.InvalidElementId, ceilingTemplate = ElementId.InvalidElementId, template3D = ElementId.InvalidElementId;
-            FormMain form = new FormMain(_commandData, ref selections, ref planTemplate, ref ceilingTemplate, ref template3D);
+            FormMain form = NewFormMain(Model.Field<List<ViewCreationSelectionForOneLevel>>(command, "viewCreationSelections"));
             typeof(CreateViewCommand).GetField("formFloors", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(command, form);
 
             Model.WhenShown<FormMain>(shown =>
