@@ -318,6 +318,7 @@ namespace Talnelia.Revit.LevelUp
             {
                 textBoxDestinationFolder.Text = dlg.SelectedPath;
             }
+            dlg.Dispose();
         }
 
         /// <summary>
