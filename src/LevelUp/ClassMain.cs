@@ -298,8 +298,17 @@ namespace Talnelia.Revit.LevelUp
                 }
 
                 // The name is set inside the same transaction, after the view is created. A clash
-                // with an existing view name throws here and is not caught.
-                view2D.ViewName = viewName;
+                // with an existing view name throws here; the transaction is rolled back and the
+                // exception passes on.
+                try
+                {
+                    view2D.ViewName = viewName;
+                }
+                catch
+                {
+                    transaction.RollBack();
+                    throw;
+                }
 
                 // Clearing the phase filter makes elements of every phase show in the new view.
                 // The returned success flag is not used.
@@ -419,7 +428,15 @@ namespace Talnelia.Revit.LevelUp
                     TaskDialog.Show("LevelUp", ex.Message);
                 }
 
-                view2D.ViewName = viewName;
+                try
+                {
+                    view2D.ViewName = viewName;
+                }
+                catch
+                {
+                    transaction.RollBack();
+                    throw;
+                }
                 bool ec = ResetPhaseFilter(ref view2D);
 
                 TransactionStatus sc = transaction.Commit();

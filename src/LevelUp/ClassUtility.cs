@@ -82,10 +82,9 @@ namespace Talnelia.Revit.LevelUp
                 {
                     case View r:
 
-                        // The level id test runs before the type test, so GenLevel is read for
-                        // every view when a level is given.
+                        // A view without a level, such as a 3D view, never sits on a given level.
                         if (levelId == ElementId.InvalidElementId ||
-                            (r.GenLevel.Id == levelId
+                            (r.GenLevel?.Id == levelId
                                 && MatchViewPlanType(r.ViewType)))
                             viewItems.Add(new ViewWrapper(r));
 
@@ -196,11 +195,12 @@ namespace Talnelia.Revit.LevelUp
                 if (result == System.Windows.Forms.DialogResult.OK || result == System.Windows.Forms.DialogResult.Yes)
                 {
                     file1 = dialog.FileName;
+                    dialog.Dispose();
                     return file1;
                 }
             }
 
-
+            dialog.Dispose();
             return "";
         }
 

@@ -68,6 +68,7 @@ namespace Talnelia.Revit.LevelUp
                     exitCommand = ProcessFormFloorsExitReason(exitCommand, commandData, ref pickedBox);
             } while (exitCommand == ExitCommand.PickBox || exitCommand == ExitCommand.Continue);
 
+            formFloors.Dispose();
             return Autodesk.Revit.UI.Result.Succeeded;
         }
 

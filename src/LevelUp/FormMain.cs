@@ -516,12 +516,14 @@ namespace Talnelia.Revit.LevelUp
             {
                 if (row.Cells != null && row.Cells.Count > 0)
                 {
-                    // Column 0 is the level-name text column. The cast expects a check-box cell
-                    // there.
-                    checkBoxCell = (DataGridViewCheckBoxCell)row.Cells[0];
-                    if (checkBoxCell != null)
+                    // The check boxes are in the view columns; other cells there are skipped.
+                    for (int column = FirstViewColumn; column <= (int)ColumnLevelSelection.View3D; column++)
                     {
-                        checkBoxCell.Value = checkOrUncheck;
+                        checkBoxCell = row.Cells[column] as DataGridViewCheckBoxCell;
+                        if (checkBoxCell != null)
+                        {
+                            checkBoxCell.Value = checkOrUncheck;
+                        }
                     }
                 }
             }
@@ -1029,6 +1031,7 @@ namespace Talnelia.Revit.LevelUp
             if (formSelectViewTemplate.ShowDialog() == DialogResult.OK)
             {
                 Autodesk.Revit.DB.View selectedViewTemplate = formSelectViewTemplate.SelectedViewTemplate();
+                formSelectViewTemplate.Dispose();
                 if (selectedViewTemplate != null)
                 {
                     targetCell.ToolTipText = selectedViewTemplate.Name;
@@ -1046,6 +1049,7 @@ namespace Talnelia.Revit.LevelUp
                 targetCell.Style.BackColor = myCellGridDirectionLevel;
                 return true;
             }
+            formSelectViewTemplate.Dispose();
             return false;
         }
 
@@ -1072,6 +1076,7 @@ namespace Talnelia.Revit.LevelUp
                 e.PaintBackground(e.ClipBounds, true);
                 SolidBrush backBrush = new SolidBrush(e.CellStyle.BackColor);
                 e.Graphics.FillRectangle(backBrush, e.CellBounds.X + 1, e.CellBounds.Y + 1, e.CellBounds.Width - 2, e.CellBounds.Height - 2);
+                backBrush.Dispose();
                 e.Handled = true;
             }
         }

@@ -252,6 +252,7 @@ namespace Talnelia.Revit.LevelUp
                         }
                     }
 
+                    setTransaction.Dispose();
                     bool closeStatus = sourceDoc.Close();
 
                     if (isSucceeded)
@@ -267,6 +268,7 @@ namespace Talnelia.Revit.LevelUp
 
                     }
                 }
+                theDlg.Dispose();
             }
         }
 
@@ -349,7 +351,7 @@ namespace Talnelia.Revit.LevelUp
             // 
             // buttonCancel
             // 
-            this.buttonCancel.DialogResult = DialogResult.OK;
+            this.buttonCancel.DialogResult = DialogResult.Cancel;
             this.buttonCancel.Font = new System.Drawing.Font("Microsoft Sans Serif", 8F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
             this.buttonCancel.Location = new System.Drawing.Point(284, 179);
             this.buttonCancel.Name = "buttonCancel";

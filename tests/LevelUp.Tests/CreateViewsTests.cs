@@ -56,7 +56,10 @@ namespace LevelUp.Tests
             Assert.True(createViews.Enabled);
             Model.Pick((DataGridViewComboBoxCell)grid.Rows[5].Cells[5], "Roof");
 
-            // The 3D template, picked in the template dialog.
+            // Cancelling the template dialog leaves the cell unpicked; then the 3D template is picked.
+            Model.WhenShown<FormSelectViewTemplate>(picker => Model.Field<Button>(picker, "buttonCancel").PerformClick());
+            Model.Call(form, "dataGridView1_CellClick", grid, new DataGridViewCellEventArgs(4, 0));
+            Assert.Equal(System.Drawing.Color.Red, grid.Rows[0].Cells[4].Style.BackColor);
             Model.WhenShown<FormSelectViewTemplate>(picker =>
             {
                 ComboBox templates = Model.Field<ComboBox>(picker, "cboViewTemplate");
