@@ -640,7 +640,7 @@ namespace Talnelia.Revit.LevelUp
         //==========================================================================
         private string GetModelViewName(String viewName)
         {
-            return viewName + ".iges";
+            return viewName + ".dwg";
         }
 
         private string GetNavisworksExportedFileName(string viewName)

@@ -124,7 +124,8 @@ namespace Talnelia.Revit.LevelUp
             // retrieve the naming convention that the user might have saved in the Toolbox's IdFinder
             FormCustomizeViewNaming.GetNamingConvention( ref _namingConvention, ref _namingSeparator );
 
-            Icon = new Icon ( TheApp.GetEmbeddedStream ("LevelUp.ico") );
+            using ( System.IO.Stream iconStream = TheApp.GetEmbeddedStream ("LevelUp.ico") )
+                Icon = new Icon ( iconStream );
 
             DataGridViewColumn co = dgViews.Columns[(int)GridColumns.Select];
             int w = co.Width;
@@ -414,9 +415,8 @@ namespace Talnelia.Revit.LevelUp
                 fdrawingNumberMatchesViewName = sview2d.StartsWith( viewCodeHead );
             }
 
-            // An empty tail still requires "--" in the name, so a 3D view name without three
-            // dashes usually leaves the plan list empty.
-            return fdrawingNumberMatchesViewName && sview2d.IndexOf( "-" + viewCodeTail + "-" ) > 0;
+            // An empty tail, as from a 3D view name with fewer than two dashes, sets no condition.
+            return fdrawingNumberMatchesViewName && ( viewCodeTail == "" || sview2d.IndexOf( "-" + viewCodeTail + "-" ) > 0 );
         }
 
         private bool IfIShouldContinue()
@@ -550,6 +550,7 @@ namespace Talnelia.Revit.LevelUp
                     _glueMergedFolderId = dlg.FolderIdMerged;
                 }
             }
+            dlg.Dispose();
         }
 
         private void FillInFolderMerged(string s )
@@ -704,6 +705,11 @@ namespace Talnelia.Revit.LevelUp
                                     nmerged++;
                                 }
                                 lblCurrentStep.Update();
+                            }
+                            else
+                            {
+                                // Without a merged model name nothing is merged, so the row fails.
+                                f0k = false;
                             }
                         }
 

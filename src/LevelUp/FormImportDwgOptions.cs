@@ -42,6 +42,7 @@ namespace Talnelia.Revit.LevelUp
             InitializeComponent();
 
             this.Shown += FormImportDwgOptions_Shown;
+            this.FormClosed += FormImportDwgOptions_FormClosed;
             this.StartPosition = FormStartPosition.CenterParent;
         }
 
@@ -55,21 +56,27 @@ namespace Talnelia.Revit.LevelUp
             lbMessage.Text = "";
         }
 
+        private void FormImportDwgOptions_FormClosed(object sender, FormClosedEventArgs e)
+        {
+            // The external file is read only while the dialog is open.
+            if (doc != null) doc.Close();
+        }
+
         private void GetClosedRevitFile(ExternalCommandData commandData, string externalFilename)
         {
 
             var newDocOpened = false;
 
-            // If the open fails, the grid stays empty and no error is shown.
+            // If the open fails, the error is shown and the grid stays empty.
             try
             {
                 doc = commandData.Application.Application.OpenDocumentFile(externalFilename);
 
                 newDocOpened = true;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                TaskDialog.Show("LevelUp", ex.Message);
             }
 
             if (newDocOpened)
@@ -161,11 +168,11 @@ namespace Talnelia.Revit.LevelUp
             }
             catch(Exception ex)
             {
-                // The error text goes to the message label; the dialog result is still OK from the
-                // button.
+                // The error text goes to the message label, and the dialog stays open.
                 transactionStatus = trans1.RollBack();
 
                 lbMessage.Text = ex.Message;
+                DialogResult = DialogResult.None;
 
             }
         }

@@ -45,7 +45,8 @@ namespace Talnelia.Revit.LevelUp
       // opens centered on it.
       Shown += new EventHandler( this.FormProjectAndFolder_Shown );
      
-      Icon = new System.Drawing.Icon( TheApp.GetEmbeddedStream( Ce.kAstraIco ) );
+      using ( System.IO.Stream iconStream = TheApp.GetEmbeddedStream( Ce.kAstraIco ) )
+        Icon = new System.Drawing.Icon( iconStream );
     }
 
     /// <summary>
@@ -180,6 +181,7 @@ namespace Talnelia.Revit.LevelUp
 
         LoadProjectList();
       }
+      loginForm.Dispose();
     }
 
     private void LoadProjectList()

@@ -243,6 +243,7 @@ namespace Talnelia.Revit.LevelUp {
                     }
 
                 }
+                ex.Response.Close();
             }
             
             return response;
@@ -710,6 +711,7 @@ namespace Talnelia.Revit.LevelUp {
                     // becomes the target for uploads and merges.
                     glueProjectID = projectList[0].project_id;
                 }
+                return true;
             }
             return false;
         }
@@ -967,28 +969,27 @@ namespace Talnelia.Revit.LevelUp {
             int chunkSize = 2000000;   //2MB chunk size
             // The name is joined to fileFolder whether or not the folder ends with a separator.
             string pathFile = System.IO.Path.Combine(fileFolder, fileNameOnly);
-            // Returns null if the file cannot be read, and BlockCopy below then throws for any
-            // non-empty file.
+            // Returns null if the file cannot be read, and the upload then fails.
             byte[] byteArrayData = readFileToBuffer(pathFile);
             long fileSize = (new System.IO.FileInfo(pathFile)).Length;
             glueResponse response = null;
             long chunkStartIndex = 0;
             long byteArrPdfFilepathRunningIndex = 0;
             int unuploadedChunkNumberIntParameter = 1;
-            // Adding .5 before Convert.ToInt32 rounds up for most sizes, and Convert.ToInt32
-            // itself rounds ties to even. Example: 5,000,000 bytes gives 2.5 + .5 = 3.0, so 3
-            // chunks, which matches the loop's 2,000,000 + 2,000,000 + 1,000,000. Example:
-            // 4,000,000 bytes gives 2.5, which rounds to even 2.
-            int totalChunks = System.Convert.ToInt32(fileSize / (float)chunkSize + .5);  // +.5 to round correctly
-            // Only a zero-length file reaches 0 here, because 0 + .5 rounds to even 0. The loop
-            // below then never runs, so nothing is sent, the method returns true and both ids stay
-            // empty.
+            // The count is rounded up, as the loop sends it: 5,000,000 bytes give 3 chunks
+            // (2,000,000 + 2,000,000 + 1,000,000), 2,000,000 bytes give 1.
+            int totalChunks = (int)((fileSize + chunkSize - 1) / chunkSize);
+            // Only a zero-length file reaches 0 here. The loop below then never runs, so nothing
+            // is sent, the method returns true and both ids stay empty.
             if(totalChunks == 0) {  // file is smaller than chunk size
                 totalChunks = 1;
             }
             byte[] byteArrayChunk = null;
             modelId = "";
             modelVersionId = "";
+            if(byteArrayData == null) {
+                return false;
+            }
             for(int i = 0; i < fileSize; i += chunkSize) {
                 long chunkLength;
                 long fileSizeRemaining = fileSize - byteArrPdfFilepathRunningIndex;

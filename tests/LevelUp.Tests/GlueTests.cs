@@ -116,7 +116,7 @@ namespace LevelUp.Tests
             Assert.Equal("done", grid.Rows[1].Cells[6].Value);
             GlueServer.Node merged = _server.FolderContents("Tower", "Project Files/Merged").Single();
             Assert.Equal("Tower L2", merged.Name);
-            Assert.Equal("Level 2.iges", _server.FolderContents("Tower", "Models/2D").Single().Name);
+            Assert.Equal("Level 2.dwg", _server.FolderContents("Tower", "Models/2D").Single().Name);
             Assert.Equal("{3D}.nwc", _server.FolderContents("Tower", "Models/3D").Single().Name);
             Assert.Equal("Survey Point", commandData.Application.ActiveUIDocument.Document.ActiveProjectLocation.Name);
             Assert.False(form.Visible);
@@ -130,6 +130,14 @@ namespace LevelUp.Tests
             form.Show();
             DataGridView grid = Model.Field<DataGridView>(form, "dgViews");
             SetFolders(form);
+
+            // Picking a 3D view whose name holds no drawing number keeps the level's plans on offer.
+            grid.CurrentCell = grid.Rows[1].Cells[3];
+            grid.BeginEdit(false);
+            ((ComboBox)grid.EditingControl).SelectedIndex = 1;
+            grid.EndEdit();
+            Assert.Equal(new[] { "Level 2", "Level 2 Ceiling" }, ((DataGridViewComboBoxCell)grid.Rows[1].Cells[4]).Items.Cast<object>().Select(i => i.ToString()));
+
             ChooseViews(grid, 1, "{3D}", "Level 2", "Tower L2");
             ChooseViews(grid, 2, "Coordination", null, "Tower L1");
 
@@ -144,6 +152,15 @@ namespace LevelUp.Tests
             Assert.Equal(new[] { "Tower L2" }, _server.FolderContents("Tower", "Project Files/Merged").Select(n => n.Name));
             Assert.Equal(Labels.partiallyCompleted, Model.Field<Label>(form, "lblCurrentStep").Text);
             Assert.True(form.Visible);
+
+            // Without a merged model name the row is exported but not merged, so it fails.
+            grid.Rows[1].Cells[5].Value = "";
+            using (Model.WhenShown<FormPlanViewWarning>(question => question.Close()))
+            {
+                Model.Call(form, "btnMergeModels_Click", null, EventArgs.Empty);
+            }
+            Assert.Equal("failed", grid.Rows[1].Cells[6].Value);
+            Assert.Single(_server.FolderContents("Tower", "Project Files/Merged"));
             form.Close();
         }
 
@@ -210,6 +227,17 @@ namespace LevelUp.Tests
             GlueServer.Node uploaded = _server.FolderContents("Tower", "Models/3D").Single();
             Assert.Equal(new[] { modelId, versionId }, new[] { uploaded.Id, uploaded.VersionId });
             Assert.Equal(model, uploaded.Content);
+
+            // A file of exactly one chunk is sent as one chunk of one.
+            File.WriteAllBytes(Path.Combine(folder, "one.nwc"), model.Take(2000000).ToArray());
+            Assert.True(glue.GlueFile(folder, "one.nwc", folderId, out modelId, out versionId));
+            Assert.Equal(model.Take(2000000), _server.FolderContents("Tower", "Models/3D").Single(n => n.Id == modelId).Content);
+
+            // A file that another program holds open is reported as a failed upload.
+            using (new FileStream(Path.Combine(folder, "one.nwc"), FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+            {
+                Assert.False(glue.GlueFile(folder, "one.nwc", folderId, out modelId, out versionId));
+            }
             Directory.Delete(folder, true);
         }
 
@@ -219,9 +247,9 @@ namespace LevelUp.Tests
             GlueApiCall glue = SignedIn();
             string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
-            File.WriteAllText(Path.Combine(folder, "plan.iges"), "plan");
+            File.WriteAllText(Path.Combine(folder, "plan.dwg"), "plan");
             File.WriteAllText(Path.Combine(folder, "model.nwc"), "model");
-            Assert.True(glue.GlueFile(folder, "plan.iges", FolderId(glue, "Tower", "Models", "2D"), out string planId, out string planVersion));
+            Assert.True(glue.GlueFile(folder, "plan.dwg", FolderId(glue, "Tower", "Models", "2D"), out string planId, out string planVersion));
             Assert.True(glue.GlueFile(folder, "model.nwc", FolderId(glue, "Tower", "Models", "3D"), out string modelId, out string modelVersion));
 
             string mergedId = "";
@@ -242,15 +270,25 @@ namespace LevelUp.Tests
             ExternalCommandData commandData = Model.Open("three-levels.txt");
             FormGlue form = new FormGlue(commandData);
             Model.WhenFileDialogShown(Model.Path("templates.txt"));
+            DialogResult afterClash = DialogResult.OK;
+            string message = "";
             Model.WhenShown<FormImportDwgOptions>(import =>
             {
                 DataGridView setups = Model.Field<DataGridView>(import, "dataGridView1");
-                setups.Rows[0].Cells[2].Value = "Site DWG";
+                setups.Rows[0].Cells[2].Value = "Standard DWG";
                 setups.Rows[1].Cells[0].Value = false;
+                Model.Field<Button>(import, "buttonConfirm").PerformClick();
+                // A name the model already has is refused, and the dialog stays open to change it.
+                afterClash = import.DialogResult;
+                message = Model.Field<Label>(import, "lbMessage").Text;
+                setups.Rows[0].Cells[2].Value = "Site DWG";
                 Model.Field<Button>(import, "buttonConfirm").PerformClick();
             });
 
             Model.Call(form, "btnImportGLUEProject_Click", null, EventArgs.Empty);
+
+            Assert.Equal(DialogResult.None, afterClash);
+            Assert.Contains("already exists", message);
 
             ComboBox setupList = Model.Field<ComboBox>(form, "cbPredefExpOptions");
             Assert.Equal(new[] { "Standard DWG", "Metric DWG", "Site DWG" }, setupList.Items.Cast<string>());
