@@ -18,7 +18,7 @@ namespace Talnelia.Revit.LevelUp
         /// <summary>
         /// Enable the command only when a document is active.
         /// </summary>
-        public bool IsCommandAvailable(UIApplication uiApplication, CategorySet b)
+        public bool IsCommandAvailable(UIApplication uiApplication, CategorySet selectedCategories)
         {
             // Return true only if a document is open
             return ((null != uiApplication) && (null != uiApplication.ActiveUIDocument));

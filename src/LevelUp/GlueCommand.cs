@@ -27,7 +27,7 @@ namespace Talnelia.Revit.LevelUp
             glue.StartPosition = FormStartPosition.CenterScreen;
             // Succeeded is returned whatever the dialog result, so a cancelled form still counts
             // as a completed command.
-            DialogResult dr = glue.ShowDialog();
+            glue.ShowDialog();
             return Autodesk.Revit.UI.Result.Succeeded;
         }
     }

@@ -24,7 +24,7 @@ namespace Talnelia.Revit.LevelUp
             Form3DNavisworkExport navexp = new Form3DNavisworkExport(commandData);
             navexp.StartPosition = FormStartPosition.CenterScreen;
             // Succeeded is returned whatever the dialog result.
-            DialogResult dr = navexp.ShowDialog();
+            navexp.ShowDialog();
             return Autodesk.Revit.UI.Result.Succeeded;
         }
     }

@@ -100,16 +100,12 @@ namespace Talnelia.Revit.LevelUp
 
         public static string ReadRegistry(string keyName, string defaultValue = "")
         {
-            string key = keyName;
-
-            return MyRegistry.Read(key, defaultValue);
+            return MyRegistry.Read(keyName, defaultValue);
         }
 
         public static bool WriteRegistry(string keyName, object value1)
         {
-            string key = keyName;
-
-            return MyRegistry.Write(key, value1);
+            return MyRegistry.Write(keyName, value1);
         }
 
         private void Init1()
@@ -128,7 +124,7 @@ namespace Talnelia.Revit.LevelUp
         /// </summary>
         private RibbonPanel GetRibbonPanel(UIControlledApplication application, string panelName)
         {
-            var panels = application.GetRibbonPanels("TALNELIA");
+            var panels = application.GetRibbonPanels(TabTitle);
             foreach (RibbonPanel panel in panels)
             {
                 // The GetRibbonPanels will return all panels, even if they are for a different tab
@@ -154,22 +150,22 @@ namespace Talnelia.Revit.LevelUp
                 // GetRibbonPanels throws when the tab does not exist, so the exception is used as
                 // the test for whether to create it; a second add-in sharing the tab finds it
                 // already present.
-                List<RibbonPanel> ribbonPanels = application.GetRibbonPanels("TALNELIA");
+                application.GetRibbonPanels(TabTitle);
             }
             catch
             {
-                application.CreateRibbonTab("TALNELIA");
+                application.CreateRibbonTab(TabTitle);
             }
 
-            RibbonPanel ribbonPanel = GetRibbonPanel(application, "TALNELIAUsGaDruidHillRevitBim360+");
+            RibbonPanel ribbonPanel = GetRibbonPanel(application, Bim360PanelName);
 
             if (ribbonPanel is null)
             {
-                ribbonPanel = application.CreateRibbonPanel("TALNELIA", "TALNELIAUsGaDruidHillRevitBim360+");
+                ribbonPanel = application.CreateRibbonPanel(TabTitle, Bim360PanelName);
 
                 // name of panel is not editable in API
                 // so in order to give it a nice title, we need to change the Title property
-                ribbonPanel.Title = "TALNELIA LevelUp";
+                ribbonPanel.Title = PanelTitle;
             }
 
             //create splitButton
@@ -186,10 +182,10 @@ namespace Talnelia.Revit.LevelUp
 
             // Buttons appear in the order added; CreateView is added first and made the current
             // button below.
-            PushButton createGlueButton = splitButton.AddPushButton(GetCreateViewButton());
-            PushButton gobalCheckOutButton = splitButton.AddPushButton(GetGlueButton());
-            PushButton createUserDefinedViews = splitButton.AddPushButton(GetNavisWorksExportButton());
-            splitButton.CurrentButton = createGlueButton;
+            PushButton createViewButton = splitButton.AddPushButton(GetCreateViewButton());
+            splitButton.AddPushButton(GetGlueButton());
+            splitButton.AddPushButton(GetNavisWorksExportButton());
+            splitButton.CurrentButton = createViewButton;
             splitButton.SetContextualHelp(_CreateViewHelp);
 
             _splitButton = splitButton;
