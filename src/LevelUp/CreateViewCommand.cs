@@ -59,8 +59,7 @@ namespace Talnelia.Revit.LevelUp
                     formFloors.SetPickedBox(pickedBox);
                 }
 
-                ExitCommand result = DisplayFormFloors();
-                exitCommand = result;
+                exitCommand = DisplayFormFloors();
 
                 // PickBox becomes Continue after a pick, or Close when the view is not a plan;
                 // Continue passes through unchanged, which means the form is shown again.
@@ -76,9 +75,9 @@ namespace Talnelia.Revit.LevelUp
         {
             if (formFloors != null)
             {
-                DialogResult result = formFloors.ShowDialog();
-                // The form's own ExitCommand1 drives the loop, not the DialogResult of ShowDialog.
-                return formFloors.ExitCommand1;
+                formFloors.ShowDialog();
+                // The form's own ExitCommand drives the loop, not the DialogResult of ShowDialog.
+                return formFloors.ExitCommand;
             }
 
             return ExitCommand.Close;
@@ -125,7 +124,7 @@ namespace Talnelia.Revit.LevelUp
                                                                           message: "A prompt will appear at the bottom left of Revit window to select a building boundary or an area inside a building boundary.\n\nIf you don't see any plot boundary in the image on the main form, please cancel the script and select the boundaries (of multiple buildings if any) first before running it again.",
                                                                           checkboxName: "", 
                                                                           url: "https://tools.example/create-views");
-                DialogResult result = warningForm.ShowDialog();
+                warningForm.ShowDialog();
                 try
                 {
                     // PickBox throws when the user presses Esc or cancels; pickedBox is then reset
@@ -134,7 +133,7 @@ namespace Talnelia.Revit.LevelUp
                 }
                 catch(Exception ex)
                 {
-                    TaskDialogResult TaskDialog_ElementSelectionCanceled = TaskDialog.Show("Element Selection Canceled", ex.Message);
+                    TaskDialog.Show("Element Selection Canceled", ex.Message);
                     pickedBox = null;
                 }
                 return ExitCommand.Continue;

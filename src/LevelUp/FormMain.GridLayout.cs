@@ -35,7 +35,7 @@ namespace Talnelia.Revit.LevelUp
             cell0.Style.ForeColor = System.Drawing.Color.Red;
             cell0.Style.Font = new System.Drawing.Font("Microsoft Sans Serif", 11, System.Drawing.FontStyle.Bold);
 
-            int tmpColumnIndexZero = row1.Cells.Add(cell0);
+            row1.Cells.Add(cell0);
             row1.Height = 35;
 
             //Level Height
@@ -47,7 +47,7 @@ namespace Talnelia.Revit.LevelUp
             DataGridViewButtonCell cellRowHeaderA = new DataGridViewButtonCell();
             cellRowHeaderA.ToolTipText = Labels.SelectAllSelectTemplateOptionLabel;
             cellRowHeaderA.Style.Alignment = DataGridViewContentAlignment.MiddleLeft;
-            int columnIndexForPlanViewHeaderDockingA = row1.Cells.Add(cellRowHeaderA);
+            row1.Cells.Add(cellRowHeaderA);
 
             // Template button (CeilingView)
             DataGridViewButtonCell cellRowHeaderB = new DataGridViewButtonCell();
@@ -63,7 +63,7 @@ namespace Talnelia.Revit.LevelUp
 
             DataGridViewTextBoxCell cell6 = new DataGridViewTextBoxCell();
             cell6.Value = "";
-            int tmpColumnIndexSix = row1.Cells.Add(cell6);
+            row1.Cells.Add(cell6);
 
             dataGridView1.Rows.Add(row1);
 
@@ -71,7 +71,7 @@ namespace Talnelia.Revit.LevelUp
             // three template buttons react.
             dataGridView1.Rows[0].Cells[0].ReadOnly = true;
             dataGridView1.Rows[0].Cells[1].ReadOnly = true;
-            dataGridView1.Rows[0].Cells[5].ReadOnly = true;
+            dataGridView1.Rows[0].Cells[(int)ColumnLevelSelection.ElevationLevel].ReadOnly = true;
         }
 
         /// <summary>
@@ -85,7 +85,7 @@ namespace Talnelia.Revit.LevelUp
                 // Rows too short to have a 3D column are skipped instead of throwing.
                 if (dataGridView1.Rows[rowIndex].Cells == null || dataGridView1.Rows[rowIndex].Cells.Count < (int)ColumnLevelSelection.View3D + 1)
                     continue;
-                if ((int)targetColumnIndex >= 2 && (int)targetColumnIndex <= (int)ColumnLevelSelection.View3D)
+                if ((int)targetColumnIndex >= FirstViewColumn && (int)targetColumnIndex <= (int)ColumnLevelSelection.View3D)
                 {
                     DataGridViewCheckBoxCell checkBoxCell = dataGridView1.Rows[rowIndex].Cells[(int)targetColumnIndex] as DataGridViewCheckBoxCell;
                     if (checkBoxCell != null)
@@ -195,8 +195,6 @@ namespace Talnelia.Revit.LevelUp
         {
             if (list != null)
             {
-                ElementId cellLevelTargetTag = Autodesk.Revit.DB.ElementId.InvalidElementId;
-
                 // Starts at StandardRowCount, so the first level gets 0 and an empty reference
                 // list, the second gets [first level], and so on.
                 int rowIndex = 2;
@@ -207,39 +205,38 @@ namespace Talnelia.Revit.LevelUp
 
                     //Level Name
                     DataGridViewTextBoxCell cell0 = new DataGridViewTextBoxCell();
-                    ElementId typeIdElementId = levelItem.GetTypeId();
                     cell0.Value = String.Format("{0}", levelItem.Name);
 
-                    int cell1 = row2.Cells.Add(cell0);
+                    row2.Cells.Add(cell0);
 
                     //Level Height
                     DataGridViewTextBoxCell cell1x = new DataGridViewTextBoxCell();
                     cell1x.Value = levelItem.Elevation.ToString("#,0.0###");
-                    int cell1x2 = row2.Cells.Add(cell1x);
+                    row2.Cells.Add(cell1x);
 
                     //Plan View
                     DataGridViewCheckBoxCell cell1a = new DataGridViewCheckBoxCell();
                     cell1a.Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
-                    int tmpCell1a = row2.Cells.Add(cell1a);
+                    row2.Cells.Add(cell1a);
 
                     //Ceiling View
                     DataGridViewCheckBoxCell cell1b = new DataGridViewCheckBoxCell();
                     cell1b.Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
-                    int tmpCell1b = row2.Cells.Add(cell1b);
+                    row2.Cells.Add(cell1b);
 
                     //3D View
                     DataGridViewCheckBoxCell cell1c = new DataGridViewCheckBoxCell();
                     cell1c.Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
-                    int tmpCell1c = row2.Cells.Add(cell1c);
+                    row2.Cells.Add(cell1c);
 
                     DataGridViewComboBoxCell cell2 = new DataGridViewComboBoxCell();
                     PopulateLevelsWithinComboBox(rowIndex - StandardRowCount, ref cell2);
-                    int tmpCell2 = row2.Cells.Add(cell2);
+                    row2.Cells.Add(cell2);
 
                     // The Tag distinguishes level rows from the three fixed rows.
                     row2.Tag = levelItem;
 
-                    int tmpRow = dataGridView1.Rows.Add(row2);
+                    dataGridView1.Rows.Add(row2);
 
                     dataGridView1.Rows[dataGridView1.Rows.Count - 1].Cells[0].ReadOnly = true;
                     dataGridView1.Rows[dataGridView1.Rows.Count - 1].Cells[1].ReadOnly = true;
@@ -260,7 +257,7 @@ namespace Talnelia.Revit.LevelUp
             {
                 DataGridViewTextBoxCell emptyCell = new DataGridViewTextBoxCell();
                 emptyCell.Value = "";
-                int columnIndex = row1.Cells.Add(emptyCell);
+                row1.Cells.Add(emptyCell);
             }
 
             dataGridView1.Rows.Add(row1);
@@ -283,41 +280,41 @@ namespace Talnelia.Revit.LevelUp
             cell0.Value = Labels.SelectLevelColumnLabel;
             cell0.Style.Font = new System.Drawing.Font("Microsoft Sans Serif", 11, System.Drawing.FontStyle.Bold);
 
-            int tmpColumnIndexZero = row1.Cells.Add(cell0);
+            row1.Cells.Add(cell0);
             row1.Height = 35;
 
             //Level Height
             DataGridViewTextBoxCell cell1 = new DataGridViewTextBoxCell();
             cell1.Value = "";
-            int tmpColumnIndex = row1.Cells.Add(cell1);
+            row1.Cells.Add(cell1);
 
             //Plan View
             DataGridViewCheckBoxCell cell1a = new DataGridViewCheckBoxCell();
             cell1a.ToolTipText = Labels.SetAllExplanationLabel;
             cell1a.Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
-            int tmpColumnIndexPlan = row1.Cells.Add(cell1a);
+            row1.Cells.Add(cell1a);
 
             //Ceiling View
             DataGridViewCheckBoxCell cell1b = new DataGridViewCheckBoxCell();
             cell1b.ToolTipText = Labels.SetAllExplanationLabel;
             cell1b.Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
-            int tmpColumnIndexCeiling = row1.Cells.Add(cell1b);
+            row1.Cells.Add(cell1b);
 
             //3D View
             DataGridViewCheckBoxCell cell1c = new DataGridViewCheckBoxCell();
             cell1c.ToolTipText = Labels.SetAllExplanationLabel;
             cell1c.Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
-            int tmpColumnIndex3DView = row1.Cells.Add(cell1c);
+            row1.Cells.Add(cell1c);
 
             DataGridViewTextBoxCell cell1x = new DataGridViewTextBoxCell();
             cell1x.Value = "";
-            int cell1x3 = row1.Cells.Add(cell1x);
+            row1.Cells.Add(cell1x);
 
             dataGridView1.Rows.Add(row1);
 
             // Only the reference-level column is locked here. Columns 0 and 1 rely on the
             // designer's read-only column settings.
-            dataGridView1.Rows[dataGridView1.Rows.Count - 1].Cells[5].ReadOnly = true;
+            dataGridView1.Rows[dataGridView1.Rows.Count - 1].Cells[(int)ColumnLevelSelection.ElevationLevel].ReadOnly = true;
         }
 
         #endregion // DataGridViewUI Layout

@@ -47,7 +47,7 @@ namespace Talnelia.Revit.LevelUp
         private ClassMain mainFunction;
 
         FormCustomizeViewNaming formCustomizeViewNaming;
-        public ExitCommand ExitCommand1;
+        public ExitCommand ExitCommand;
 
         /// <summary>
         /// The caller's list object is kept, not copied, so EvaluateComboBoxValues writes the
@@ -61,7 +61,7 @@ namespace Talnelia.Revit.LevelUp
 
         bool formLoaded = false;
 
-        System.Drawing.Color myCellGridDirectionLevel;
+        System.Drawing.Color defaultCellBackColor;
 
         /// <summary>
         /// Offset applied below the base level and above a different top level when bounding a 3D
@@ -143,7 +143,7 @@ namespace Talnelia.Revit.LevelUp
             formCustomizeViewNaming = new FormCustomizeViewNaming();
             UpdateWindowNamingConvention();
 
-            ExitCommand1 = ExitCommand.Close;
+            ExitCommand = ExitCommand.Close;
 
             // This must run while formLoaded is still false, because the method only captures the
             // colour before the flag is set. SelectTemplateForViews uses the captured colour to
@@ -185,9 +185,7 @@ namespace Talnelia.Revit.LevelUp
                     if (lastCounter == -1)
                         lastCounter = i - 1;
 
-                    // Column 5 is the reference-level combo box
-                    // (ColumnLevelSelection.ElevationLevel).
-                    SetComboBoxValue(dataGridView1.Rows[i + 3].Cells[5], levels[lastCounter].TheLevel);
+                    SetComboBoxValue(dataGridView1.Rows[i + 3].Cells[(int)ColumnLevelSelection.ElevationLevel], levels[lastCounter].TheLevel);
                 }
             }
         }
@@ -253,9 +251,9 @@ namespace Talnelia.Revit.LevelUp
             {
                 if (dataGridView1.Rows != null && dataGridView1.Rows.Count > 0)
                 {
-                    if (dataGridView1.Rows[0].Cells.Count > 2)
+                    if (dataGridView1.Rows[0].Cells.Count > (int)ColumnLevelSelection.PlanView)
                     {
-                        myCellGridDirectionLevel = dataGridView1.Rows[0].Cells[2].Style.BackColor;
+                        defaultCellBackColor = dataGridView1.Rows[0].Cells[(int)ColumnLevelSelection.PlanView].Style.BackColor;
                     }
                 }
             }
@@ -277,27 +275,27 @@ namespace Talnelia.Revit.LevelUp
                 {
                     // The true flag for the ceiling column selects ceiling-plan templates rather
                     // than floor-plan templates.
-                    SetTemplateCell(row.Cells[2], planViewTemplateId, false);
-                    SetTemplateCell(row.Cells[3], ceilingViewTemplateId, true);
-                    SetTemplateCell(row.Cells[4], view3DTemplateId, false);
+                    SetTemplateCell(row.Cells[(int)ColumnLevelSelection.PlanView], planViewTemplateId, false);
+                    SetTemplateCell(row.Cells[(int)ColumnLevelSelection.CeilingView], ceilingViewTemplateId, true);
+                    SetTemplateCell(row.Cells[(int)ColumnLevelSelection.View3D], view3DTemplateId, false);
                 }
                 else if (rowIndex != 1 && rowIndex - 2 < lastUsedViewCreationSelection.Count)
                 {
                     int selectionIndex = rowIndex - 2;
 
-                    checkBoxCell = row.Cells[2] as DataGridViewCheckBoxCell;
+                    checkBoxCell = row.Cells[(int)ColumnLevelSelection.PlanView] as DataGridViewCheckBoxCell;
                     if (checkBoxCell != null)
                     {
                         checkBoxCell.Value = lastUsedViewCreationSelection[selectionIndex].PlanView;
                     }
 
-                    checkBoxCell = row.Cells[3] as DataGridViewCheckBoxCell;
+                    checkBoxCell = row.Cells[(int)ColumnLevelSelection.CeilingView] as DataGridViewCheckBoxCell;
                     if (checkBoxCell != null)
                     {
                         checkBoxCell.Value = lastUsedViewCreationSelection[selectionIndex].CeilingView;
                     }
 
-                    checkBoxCell = row.Cells[4] as DataGridViewCheckBoxCell;
+                    checkBoxCell = row.Cells[(int)ColumnLevelSelection.View3D] as DataGridViewCheckBoxCell;
                     if (checkBoxCell != null)
                     {
                         checkBoxCell.Value = lastUsedViewCreationSelection[selectionIndex].View3D;
@@ -331,14 +329,14 @@ namespace Talnelia.Revit.LevelUp
             {
                 if (rowIndex == 0)
                 {
-                    planViewTemplateId = GetIdFromRowColumIndexCell(row.Cells[2]);
-                    ceilingViewTemplateId = GetIdFromRowColumIndexCell(row.Cells[3]);
-                    view3DTemplateId = GetIdFromRowColumIndexCell(row.Cells[4]);
+                    planViewTemplateId = GetIdFromRowColumIndexCell(row.Cells[(int)ColumnLevelSelection.PlanView]);
+                    ceilingViewTemplateId = GetIdFromRowColumIndexCell(row.Cells[(int)ColumnLevelSelection.CeilingView]);
+                    view3DTemplateId = GetIdFromRowColumIndexCell(row.Cells[(int)ColumnLevelSelection.View3D]);
                 }
                 else if (rowIndex >= 2)
                 {
                     // An empty combo box gives InvalidElementId rather than null.
-                    topLevelId = GetLevelIdOrInvalid(EvaluateRowForComboBoxAndGetElementId(row.Cells[5]));
+                    topLevelId = GetLevelIdOrInvalid(EvaluateRowForComboBoxAndGetElementId(row.Cells[(int)ColumnLevelSelection.ElevationLevel]));
 
                     ViewCreationSelectionForOneLevel viewCreationSelection = new ViewCreationSelectionForOneLevel(
                         IsRowColumnChecked(row, ColumnLevelSelection.PlanView),
@@ -425,8 +423,8 @@ namespace Talnelia.Revit.LevelUp
         {
             Document document = GetActiveDocument();
             LinkElementId linkElementId = null;
-            RoomTag roomTag = document.Create.NewRoomTag(linkElementId, (UV)null, ElementId.InvalidElementId);
-            BrowserOrganization browserOrganization = BrowserOrganization.GetCurrentBrowserOrganizationForViews(document);
+            document.Create.NewRoomTag(linkElementId, (UV)null, ElementId.InvalidElementId);
+            BrowserOrganization.GetCurrentBrowserOrganizationForViews(document);
 
             IEnumerable<ViewFamilyType> floorPlanTypes = new FilteredElementCollector(document)
                 .OfClass(typeof(ViewFamilyType))
@@ -701,7 +699,7 @@ namespace Talnelia.Revit.LevelUp
             {
                 if ((level = CastOrDefault<Level>(row.Tag)) != null)
                 {
-                    topLevel = EvaluateRowForComboBoxAndGetElementId(row.Cells[5]);
+                    topLevel = EvaluateRowForComboBoxAndGetElementId(row.Cells[(int)ColumnLevelSelection.ElevationLevel]);
                     // With no reference level chosen, the row's own level is the top.
                     // GetTopElevation then adds offsetHeight instead of elevationOffset.
                     if (topLevel == null)
@@ -951,11 +949,11 @@ namespace Talnelia.Revit.LevelUp
         /// </summary>
         private void button1_Click(object sender, EventArgs e)
         {
-            if (ExternalCallerVisByLine())
+            if (EnsureActivePlanView())
             {
                 EvaluateComboBoxValues();
 
-                this.ExitCommand1 = ExitCommand.PickBox;
+                this.ExitCommand = ExitCommand.PickBox;
                 Close();
             }
         }
@@ -964,7 +962,7 @@ namespace Talnelia.Revit.LevelUp
         /// Box picking needs a plan view. If the active view is not a plan, the first floor plan
         /// found is made active. With none, a message is shown and the pick is cancelled.
         /// </summary>
-        bool ExternalCallerVisByLine()
+        bool EnsureActivePlanView()
         {
             if (mCommandData.Application.ActiveUIDocument != null)
             {
@@ -1018,8 +1016,7 @@ namespace Talnelia.Revit.LevelUp
 
         ElementId ConvertTagToElementId(object value)
         {
-            ElementId eid = value as ElementId;
-            return eid;
+            return value as ElementId;
         }
 
         bool SelectTemplateForViews<T>(DataGridViewCell targetCell, bool viewTemplateForCeilingPlan = false)
@@ -1046,7 +1043,7 @@ namespace Talnelia.Revit.LevelUp
                     targetCell.Value = Labels.SelectTemplateLabel;
                     targetCell.Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
                 }
-                targetCell.Style.BackColor = myCellGridDirectionLevel;
+                targetCell.Style.BackColor = defaultCellBackColor;
                 return true;
             }
             formSelectViewTemplate.Dispose();
@@ -1062,7 +1059,7 @@ namespace Talnelia.Revit.LevelUp
 
         private void button3_Click(object sender, EventArgs e)
         {
-            this.ExitCommand1 = ExitCommand.Close;
+            this.ExitCommand = ExitCommand.Close;
         }
 
         /// <summary>
@@ -1122,7 +1119,7 @@ namespace Talnelia.Revit.LevelUp
         {
             if (dataGridView1.IsCurrentCellDirty)
             {
-                bool successState = dataGridView1.CommitEdit(DataGridViewDataErrorContexts.Commit);
+                dataGridView1.CommitEdit(DataGridViewDataErrorContexts.Commit);
             }
         }
     }
