@@ -24,7 +24,7 @@ namespace Talnelia.Revit.LevelUp
         private IOrderedEnumerable<Level> myLevels = null;
         private List<Element> myFloors = null;
         private List<Element> myRoofs = null;
-        private double floorThicknessM = 0.0;
+        private double basePointElevation = 0.0;
 
         private string prefix = "_U_";
         private string contractorType = "";
@@ -48,7 +48,7 @@ namespace Talnelia.Revit.LevelUp
             }
             // The base point elevation is cached once. Later changes to the base point do not
             // affect 3D views made by this instance.
-            floorThicknessM = GetLevelDifMetric();
+            basePointElevation = GetProjectBasePointElevation();
         }
 
         public string ModelFolder
@@ -87,8 +87,7 @@ namespace Talnelia.Revit.LevelUp
             {
                 var viewFamilyTypeCollector = from type in (new FilteredElementCollector(document1).OfClass(typeof(ViewFamilyType)).Select(type => new { type = type as ViewFamilyType })
                                         .Where(type => type.type.ViewFamily == viewFamilyType)).Select(type => type.type) select type;
-                int viewFamilyTypeCollectorCount = 0;
-                if (viewFamilyTypeCollector != null && (viewFamilyTypeCollectorCount = viewFamilyTypeCollector.Count()) > 0)
+                if (viewFamilyTypeCollector != null && viewFamilyTypeCollector.Count() > 0)
                 {
                     return viewFamilyTypeCollector.First().Id;
                 }
@@ -213,11 +212,11 @@ namespace Talnelia.Revit.LevelUp
                 viewRange.SetOffset(PlanViewPlane.ViewDepthPlane, 0);
                 view2D.SetViewRange(viewRange);
 
-                TransactionStatus sc2 = transaction.Commit();
+                transaction.Commit();
 
                 // Export runs after the commit, since exporting is not allowed while a transaction
                 // is open. The options can be null if the model has no export setup.
-                bool exported = document.Export(@"C:/_LevelPlanViews", "test", new List<ElementId> { view2D.Id },
+                document.Export(@"C:/_LevelPlanViews", "test", new List<ElementId> { view2D.Id },
             GetDWGExportOptions(document));
             }
         }
@@ -283,7 +282,7 @@ namespace Talnelia.Revit.LevelUp
                     }
                     catch (System.Exception ex)
                     {
-                        DialogResult dr = MessageBox.Show(viewName + " restored to default view range due to an error: " + ex.Message, "LevelUp");
+                        MessageBox.Show(viewName + " restored to default view range due to an error: " + ex.Message, "LevelUp");
                     }
                 }
 
@@ -312,11 +311,11 @@ namespace Talnelia.Revit.LevelUp
 
                 // Clearing the phase filter makes elements of every phase show in the new view.
                 // The returned success flag is not used.
-                bool ec = ResetPhaseFilter(ref view2D);
+                ResetPhaseFilter(ref view2D);
 
                 // The commit covers view creation, range, crop and name together. If the
                 // transaction does not start, null is returned and nothing is created.
-                TransactionStatus sc = transaction.Commit();
+                transaction.Commit();
             }
 
             return view2D;
@@ -414,7 +413,7 @@ namespace Talnelia.Revit.LevelUp
                     catch (System.Exception ex)
                     {
                         errMsg = ex.Message;
-                        DialogResult dr = MessageBox.Show(viewName + " restored to default view range due to an error: " + errMsg, "LevelUp");
+                        MessageBox.Show(viewName + " restored to default view range due to an error: " + errMsg, "LevelUp");
                     }
                 }
 
@@ -437,9 +436,9 @@ namespace Talnelia.Revit.LevelUp
                     transaction.RollBack();
                     throw;
                 }
-                bool ec = ResetPhaseFilter(ref view2D);
+                ResetPhaseFilter(ref view2D);
 
-                TransactionStatus sc = transaction.Commit();
+                transaction.Commit();
             }
             return view2D;
         }
@@ -491,12 +490,11 @@ namespace Talnelia.Revit.LevelUp
                         targetDirectoryInfo.Create();
                     }
 
-                    string viewName1 = view2D.ViewName;
-                    viewName = GetModelViewName(viewName1);
+                    viewName = GetModelViewName(view2D.ViewName);
 
                     // The returned name includes the extension added below, and is used as the
                     // export file name in the model folder.
-                    bool exported = document.Export(myModelFolder,
+                    document.Export(myModelFolder,
                         viewName,
                         new List<ElementId> { view2D.Id },
                         dwgExportOptions);
@@ -540,10 +538,9 @@ namespace Talnelia.Revit.LevelUp
                     targetFolder = myModelFolder;
                 }
 
-                string viewName1 = view3D.ViewName;
-                viewName = GetNavisworksExportedFileName(viewName1);
+                viewName = GetNavisworksExportedFileName(view3D.ViewName);
 
-                bool exported = document.Export(targetFolder, viewName, navisworksExportOptions);
+                document.Export(targetFolder, viewName, navisworksExportOptions);
             }
             return viewName;
         }
@@ -559,7 +556,7 @@ namespace Talnelia.Revit.LevelUp
             if (t.Start() == TransactionStatus.Started)
             {
                 document.ActiveProjectLocation = m_pjtLocation;
-                TransactionStatus sc = t.Commit();
+                t.Commit();
             }
         }
 
@@ -609,7 +606,7 @@ namespace Talnelia.Revit.LevelUp
                         if (t.Start() == TransactionStatus.Started)
                         {
                             document.ActiveProjectLocation = loc;
-                            TransactionStatus sc = t.Commit();
+                            t.Commit();
                         }
                         break;
                     }
@@ -823,8 +820,8 @@ namespace Talnelia.Revit.LevelUp
                         // constructor, turning level elevations into section box coordinates. For
                         // example, levels at 10 and 20 with a base elevation of 2 give Z from 8 to
                         // 18.
-                        elevation1 -= floorThicknessM;
-                        elevation2 -= floorThicknessM;
+                        elevation1 -= basePointElevation;
+                        elevation2 -= basePointElevation;
 
                         boundingBox1.set_Bounds(0, new XYZ(boundingBox1.Min.X, boundingBox1.Min.Y,
                             elevation1));
@@ -845,13 +842,13 @@ namespace Talnelia.Revit.LevelUp
                         if (viewTemplateId != null && viewTemplateId != ElementId.InvalidElementId)
                             view3D.ViewTemplateId = viewTemplateId;
 
-                        TransactionStatus sc = transaction.Commit();
+                        transaction.Commit();
 
                     }
                 }
                 catch (System.Exception)
                 {
-                    TransactionStatus sc = transaction.RollBack();
+                    transaction.RollBack();
                     view3D = null;
                 }
             }
@@ -863,7 +860,7 @@ namespace Talnelia.Revit.LevelUp
         /// Reads the project base point elevation. If there are several base points the last one
         /// wins, and if there are none the result is 0.0.
         /// </summary>
-        private double GetLevelDifMetric()
+        private double GetProjectBasePointElevation()
         {
             Document document = GetDocument();
             ElementCategoryFilter filter = new ElementCategoryFilter(BuiltInCategory.OST_ProjectBasePoint);
@@ -963,8 +960,7 @@ namespace Talnelia.Revit.LevelUp
             Outline outline = new Outline(minPoint, maxPoint);
             BoundingBoxIsInsideFilter filter = new BoundingBoxIsInsideFilter(outline);
             FilteredElementCollector collector = new FilteredElementCollector(MyExtensions.GetActiveDocument(myCommandData));
-            FilteredElementCollector someone = collector.WherePasses(filter);
-            ICollection<ElementId> elementIdsToHide = GetHideable(view3D, someone.ToElements());
+            ICollection<ElementId> elementIdsToHide = GetHideable(view3D, collector.WherePasses(filter).ToElements());
             view3D.HideElements(elementIdsToHide);
         }
 
@@ -1011,8 +1007,8 @@ namespace Talnelia.Revit.LevelUp
                 OverrideGraphicSettings overrideGraphicSettings1 = new OverrideGraphicSettings();
                 // The setters change overrideGraphicSettings1 in place. That same object, not the
                 // returned values, is what gets applied to the views.
-                OverrideGraphicSettings ogs1 = overrideGraphicSettings1.SetProjectionFillPatternVisible(false);
-                OverrideGraphicSettings ogs2 = overrideGraphicSettings1.SetCutFillPatternVisible(false);
+                overrideGraphicSettings1.SetProjectionFillPatternVisible(false);
+                overrideGraphicSettings1.SetCutFillPatternVisible(false);
                 SelectionFilterElement selectionFilterElement1 = SelectionFilterElement.Create(document,
                     GetFilterName(document));
                 selectionFilterElement1.SetElementIds(elementIdsToHide);
@@ -1024,7 +1020,7 @@ namespace Talnelia.Revit.LevelUp
                         view.SetFilterOverrides(selectionFilterElementId, overrideGraphicSettings1);
                     }
                 }
-                TransactionStatus sc = transaction.Commit();
+                transaction.Commit();
             }
         }
 
