@@ -127,9 +127,6 @@ namespace Talnelia.Revit.LevelUp
             using ( System.IO.Stream iconStream = TheApp.GetEmbeddedStream ("LevelUp.ico") )
                 Icon = new Icon ( iconStream );
 
-            DataGridViewColumn co = dgViews.Columns[(int)GridColumns.Select];
-            int w = co.Width;
-
             // dock the banner to the top of this form
             ResizeBanner(1);
         }
@@ -185,7 +182,7 @@ namespace Talnelia.Revit.LevelUp
 
             for (int j = 0; j < dgViews.Columns.Count; j++)
             {
-                System.Text.StringBuilder x = sb.AppendFormat( ",{0}", dgViews.Columns[j].Width );
+                sb.AppendFormat( ",{0}", dgViews.Columns[j].Width );
             }
 
             string ssettings = sb.ToString();
@@ -194,7 +191,7 @@ namespace Talnelia.Revit.LevelUp
             if ( _lastSettings != ssettings )
             {
                 // save these setting into registry
-                bool fok = TheApp.WriteRegistry( RegistryKeys.GlueGridColumnWidth, ssettings );
+                TheApp.WriteRegistry( RegistryKeys.GlueGridColumnWidth, ssettings );
                 _lastSettings = ssettings;
             }
         }
@@ -218,7 +215,7 @@ namespace Talnelia.Revit.LevelUp
                 {
                     DataGridViewRow row = new();
                     DataGridViewCheckBoxCell cc = new();
-                    int colidx = row.Cells.Add( cc );
+                    row.Cells.Add( cc );
 
                     DataGridViewTextBoxCell c = new();
                     c.Value = level.Name;
@@ -234,7 +231,7 @@ namespace Talnelia.Revit.LevelUp
 
                     DataGridViewComboBoxCell comboBox2 = new();
                     ClassUtility.PopulateComboBox<ViewPlan>( comboBox2, _views2d, level.Id );
-                    int csidx = row.Cells.Add( comboBox2 );
+                    row.Cells.Add( comboBox2 );
 
                     DataGridViewTextBoxCell c3 = new();
                     c3.Value = "";
@@ -244,7 +241,7 @@ namespace Talnelia.Revit.LevelUp
 
                     prevLevelId = level.LevelId;
 
-                    int rowidx = dgViews.Rows.Add( row );
+                    dgViews.Rows.Add( row );
                     // The level name column is read-only; the other columns stay editable.
                     dgViews.Rows[idx].Cells[1].ReadOnly = true;
                     idx++;
@@ -423,13 +420,13 @@ namespace Talnelia.Revit.LevelUp
         {
             if ( NothingToMerge() )
             {
-                TaskDialogResult tr = TaskDialog.Show( "LevelUp", Properties.Resources.vl0002 );
+                TaskDialog.Show( "LevelUp", Properties.Resources.vl0002 );
                 return false;
             }
 
             if ( cbPredefExpOptions.Items == null || cbPredefExpOptions.Items.Count == 0 )
             {
-                TaskDialogResult tr = TaskDialog.Show( "LevelUp", Properties.Resources.vl0003 );
+                TaskDialog.Show( "LevelUp", Properties.Resources.vl0003 );
                 return false;
             }
 
@@ -446,7 +443,7 @@ namespace Talnelia.Revit.LevelUp
                 return true;
             }
             
-            TaskDialogResult tdg = TaskDialog.Show( "LevelUp", String.Format( Properties.Resources.vl0005, _glueProjectId, _glueMergedFolderId, _glue2DFolderId, _glue3DFolderId ) );
+            TaskDialog.Show( "LevelUp", String.Format( Properties.Resources.vl0005, _glueProjectId, _glueMergedFolderId, _glue2DFolderId, _glue3DFolderId ) );
             return false;
         }
 
@@ -603,8 +600,6 @@ namespace Talnelia.Revit.LevelUp
         {
             int nmerged = 0;
             
-            List<LevelSelection> lsels = new();
-
             View? viewPlanx2d;
             View? view3d;
 
@@ -663,7 +658,7 @@ namespace Talnelia.Revit.LevelUp
                     // make visible this row of the grid view
                     ClassUtility.ScrollToVisible( dgViews, rcount, ridx );
 
-                    bool f0k = true;
+                    bool rowOk = true;
 
                     // update the export status
                     UpdateExportingStatus( ref row );
@@ -674,8 +669,8 @@ namespace Talnelia.Revit.LevelUp
                     MyUpdateExportStatus( "2d: " + view2dFile  + ",  3d: " + view3dFile );
 
                     // process error, if any
-                    if ( (f0k = IfExportFailed( "2d", view2dFile, _glue2DFolderId, ref view2dCode, ref view2dName, ref viewRelatedComment ) ) )
-                        if ( (f0k = IfExportFailed( "3d", view3dFile, _glue3DFolderId, ref view3dCode, ref view3dName, ref viewRelatedComment ) ))
+                    if ( (rowOk = UploadExportedFile( "2d", view2dFile, _glue2DFolderId, ref view2dCode, ref view2dName, ref viewRelatedComment ) ) )
+                        if ( (rowOk = UploadExportedFile( "3d", view3dFile, _glue3DFolderId, ref view3dCode, ref view3dName, ref viewRelatedComment ) ))
                         {
                             gluefilename = GetGridViewCellText( row.Cells[(int)GridColumns.ViewCode] );
                             // check inputs
@@ -688,7 +683,7 @@ namespace Talnelia.Revit.LevelUp
                                 if ( _glueApiCall.DoMergeCall( gluefilename, view2dName, view3dName, eu, MyGetElevation( viewPlanx2d.ViewType, viewPlanx2d.GenLevel ), out viewRelatedComment, ref naviworksFolder ) == false  )
                                 {
                                     lblCurrentStep.Text = viewRelatedComment;
-                                    f0k = false;
+                                    rowOk = false;
                                 }
                                 else
                                 {
@@ -709,16 +704,16 @@ namespace Talnelia.Revit.LevelUp
                             else
                             {
                                 // Without a merged model name nothing is merged, so the row fails.
-                                f0k = false;
+                                rowOk = false;
                             }
                         }
 
                     // fok is cleared by the first failing row and never set back, so the caller
                     // can tell whether every processed row succeeded.
-                    fok = fok && f0k;
+                    fok = fok && rowOk;
 
                     // set status again
-                    FinaliseExportingStatus( ref row, f0k, viewRelatedComment );
+                    FinaliseExportingStatus( ref row, rowOk, viewRelatedComment );
                 }
             }
 
@@ -730,9 +725,9 @@ namespace Talnelia.Revit.LevelUp
         }
 
         // upload the exported file into the given folder; return false if that fails
-        private bool IfExportFailed( string sviewname, string sfilenameToExport, string sfolderId, ref string sviewCode, ref string sviewName, ref string serrorMsg )
+        private bool UploadExportedFile( string sviewname, string sfilenameToExport, string sfolderId, ref string sviewCode, ref string sviewName, ref string serrorMsg )
         {
-            bool f0k = true;
+            bool uploaded = true;
             if ( sfilenameToExport != "" )
             {
                 MyUpdateExportStatus( Labels.exportingFile + sfilenameToExport);
@@ -741,16 +736,16 @@ namespace Talnelia.Revit.LevelUp
                 {
                     serrorMsg = string.Format( Properties.Resources.vl0006, sfilenameToExport );
                     MyUpdateExportStatus( serrorMsg );
-                    f0k = false;
+                    uploaded = false;
                 }
             }
             else
             {
                 serrorMsg = sviewname + Labels.xportFailed;
-                f0k = false;
+                uploaded = false;
             }
 
-            return f0k;
+            return uploaded;
         }
 
         // display which views are being exported
@@ -920,7 +915,7 @@ namespace Talnelia.Revit.LevelUp
             {
                 // Commits at once so checkbox and combo box changes take effect before the cell
                 // loses focus.
-                bool fok = dgViews.CommitEdit( DataGridViewDataErrorContexts.Commit );
+                dgViews.CommitEdit( DataGridViewDataErrorContexts.Commit );
             }
 
             if ( dgViews.CurrentCell != null )
@@ -984,16 +979,16 @@ namespace Talnelia.Revit.LevelUp
 
             if ( IfIShouldContinue() == false) return;
 
-            bool flogin = true;
+            bool allMerged = true;
             // A fresh login is needed before each run; on failure nothing is exported.
             if ( _glueApiCall.ReLogin() )
             {
                 _glueApiCall.SetProjectId( _glueProjectId );
 
-                int rows = MyExportAndMerge( out flogin );
+                MyExportAndMerge( out allMerged );
 
                 // close the dialog box if all are merged successfully
-                if (flogin)
+                if (allMerged)
                 {
                     Close();
                 }
@@ -1005,7 +1000,7 @@ namespace Talnelia.Revit.LevelUp
             }
             else
             {
-                flogin = false;
+                allMerged = false;
                 lblCurrentStep.Text = Labels.loginfailedtryreset;
             }
         }
@@ -1069,7 +1064,7 @@ namespace Talnelia.Revit.LevelUp
             this.label30 = new System.Windows.Forms.Label();
             this.btnImportGLUEProject = new System.Windows.Forms.Button();
             this.btnReset = new System.Windows.Forms.Button();
-            this.btnClose = new System.Windows.Forms.Button();
+            this.btnHelp = new System.Windows.Forms.Button();
             this.pgBanner = new System.Windows.Forms.PictureBox();
             this.talneliaBanner = new Talnelia.Controls.TalneliaBanner();
             this.FormClosed += new System.Windows.Forms.FormClosedEventHandler( this.FormGlue_FormClosed );
@@ -1323,16 +1318,16 @@ namespace Talnelia.Revit.LevelUp
             this.btnReset.Text = "Reset";
             this.btnReset.UseVisualStyleBackColor = true;
             // 
-            // btnClose
+            // btnHelp
             // 
-            this.btnClose.Font = new System.Drawing.Font("Microsoft Sans Serif", 8F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.btnClose.Location = new System.Drawing.Point(930, 699);
-            this.btnClose.Name = "btnClose";
-            this.btnClose.Size = new System.Drawing.Size(133, 38);
-            this.btnClose.TabIndex = 24;
-            this.btnClose.Text = "Help";
-            this.btnClose.UseVisualStyleBackColor = true;
-            this.btnClose.Click += new System.EventHandler( this.btnHelp_Click );
+            this.btnHelp.Font = new System.Drawing.Font("Microsoft Sans Serif", 8F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.btnHelp.Location = new System.Drawing.Point(930, 699);
+            this.btnHelp.Name = "btnHelp";
+            this.btnHelp.Size = new System.Drawing.Size(133, 38);
+            this.btnHelp.TabIndex = 24;
+            this.btnHelp.Text = "Help";
+            this.btnHelp.UseVisualStyleBackColor = true;
+            this.btnHelp.Click += new System.EventHandler( this.btnHelp_Click );
             // 
             // pgBanner
             // 
@@ -1361,7 +1356,7 @@ namespace Talnelia.Revit.LevelUp
             this.ClientSize = new System.Drawing.Size(1153, 756);
             this.Controls.Add(this.talneliaBanner);
             this.Controls.Add(this.pgBanner);
-            this.Controls.Add(this.btnClose);
+            this.Controls.Add(this.btnHelp);
             this.Controls.Add(this.btnReset);
             this.Controls.Add(this.btnImportGLUEProject);
             this.Controls.Add(this.lblFolderMerged);
@@ -1408,7 +1403,7 @@ namespace Talnelia.Revit.LevelUp
         private System.Windows.Forms.Label label30;
         private System.Windows.Forms.Button btnImportGLUEProject;
         private System.Windows.Forms.Button btnReset;
-        private System.Windows.Forms.Button btnClose;
+        private System.Windows.Forms.Button btnHelp;
         private System.Windows.Forms.DataGridViewCheckBoxColumn ColViewSelectCheckBox;
         private System.Windows.Forms.DataGridViewTextBoxColumn ColViewName;
         private System.Windows.Forms.DataGridViewTextBoxColumn ColViewLevel;
