@@ -41,7 +41,7 @@ namespace Talnelia.Revit.LevelUp {
         /// <summary>
         /// Filled with the account login name through TryLogin and returned by LoginName.
         /// </summary>
-        string gluePartnerUserName2 = "";
+        string glueLoginName = "";
         /// <summary>
         /// Chooses JSON or XML parsing in ReadOneProject and GetProjectListOne.
         /// </summary>
@@ -60,12 +60,12 @@ namespace Talnelia.Revit.LevelUp {
         private void ModifyRegistryForGlueApiCall() {
             Utility.ModifyRegistry.ModifyRegistry m = new Utility.ModifyRegistry.ModifyRegistry();
             m.Write("CompanyId", glueCompanyId);
-            bool h = m.Write("UserId", gluePartnerUserId);
-            bool h2 = m.Write("Password", glueAuthenticationToken);
+            m.Write("UserId", gluePartnerUserId);
+            m.Write("Password", glueAuthenticationToken);
             // This is written after the token because both use the name "Password".
             // ReadRegistryAfterComponentDitialog expects this protected Base64 form when it reads
             // that name back.
-            bool h3 = m.Write("Password", ProtectPassword(gluePassword));
+            m.Write("Password", ProtectPassword(gluePassword));
         }
 
         /// <summary>Encrypts the password for the current Windows user before it is stored
@@ -111,10 +111,10 @@ namespace Talnelia.Revit.LevelUp {
             // The fields are emptied first so the writes below store empty values, and
             // ProtectPassword("") returns "".
             Utility.ModifyRegistry.ModifyRegistry m = new Utility.ModifyRegistry.ModifyRegistry();
-            bool h = m.Write("CompanyId", glueCompanyId);
-            bool h2 = m.Write("UserId", gluePartnerUserId);
-            bool h3 = m.Write("Password", "");
-            bool h4 = m.Write("Password", ProtectPassword(gluePassword));
+            m.Write("CompanyId", glueCompanyId);
+            m.Write("UserId", gluePartnerUserId);
+            m.Write("Password", "");
+            m.Write("Password", ProtectPassword(gluePassword));
         }
 
         public string CompanyId {
@@ -159,8 +159,7 @@ namespace Talnelia.Revit.LevelUp {
             // same timestamp string must also go in the timestamp field, so callers compute it
             // once and pass it to both.
             string igNormalized = apiKey + apiSecretKey + unixTimeStamp;
-            string cipherText = ComputeMD5Hash(igNormalized);
-            return cipherText;
+            return ComputeMD5Hash(igNormalized);
         }
         /// <summary>
         /// This calls ComputeCipherText by providing UNIXtimestamp
@@ -256,11 +255,9 @@ namespace Talnelia.Revit.LevelUp {
             // failed EndGetResponse, is swallowed.
             try {
                 if(result != null) {
-                    object responseState = result.AsyncState;
-
                     // Blocks this callback until the box is dismissed, before the response is
                     // read.
-                    DialogResult dialogresult = System.Windows.Forms.MessageBox.Show("Auto Desk login response:");
+                    System.Windows.Forms.MessageBox.Show("Auto Desk login response:");
 
                     // Cleared before the response is ended, so ExecuteCallGet accepts the next
                     // async login even if EndGetResponse throws.
@@ -289,7 +286,7 @@ namespace Talnelia.Revit.LevelUp {
             string apiEndpoint
             , string parameters
             , string method
-            , string unixTimestamp = ""
+            , string postData = ""
             , int rangeStart = 0, int rangeEnd = 0
             , bool async = false
             , int PassBackId = 0) {
@@ -313,21 +310,19 @@ namespace Talnelia.Revit.LevelUp {
                     webRequest.AddRange(rangeStart, rangeEnd);
                 }
                 webRequest.UserAgent = "TALNELIA BIM 360 Glue Add in";
-                // Only non-GET calls write a body. That body is the unixTimestamp argument, which
+                // Only non-GET calls write a body. That body is the postData argument, which
                 // callers fill with the form-encoded parameter string rather than a timestamp.
                 if(method != METHOD_GET_J && method != METHOD_GET_X) {
-                    WriteResposeParametersToRequestStream(webRequest, unixTimestamp);
+                    WriteResposeParametersToRequestStream(webRequest, postData);
                 }
                 // now execute web request
                 System.Net.HttpWebResponse webResponse = null;
                 webRequest.Timeout = 30000;  //  30 seconds
-
-                DateTime now = System.DateTime.Now;
                 if(async) {
                     // Only one asynchronous login may be pending. A request made while the first
                     // is unfinished is not sent and shows a message instead.
                     if(loginAsyncResult != null && !loginAsyncResult.IsCompleted) {
-                        DialogResult result = MessageBox.Show("Login pending confirmation response");
+                        MessageBox.Show("Login pending confirmation response");
                     } else {
                         // Async calls return at once with statusCode still 0 and no body. The
                         // outcome is seen only in QALoginResponseCallback.
@@ -380,7 +375,7 @@ namespace Talnelia.Revit.LevelUp {
         /// <param name="apiEndpoint">api end point</param>
         /// <param name="parameters">parameters</param>
         /// <param name="method">method</param>
-        /// <param name="unixTimestamp">data written to the request stream</param>
+        /// <param name="postData">data written to the request stream</param>
         /// <param name="rangeStart">range Start</param>
         /// <param name="rangeEnd">range End</param>
         /// <param name="async">To check for asynchronous call</param>
@@ -389,7 +384,7 @@ namespace Talnelia.Revit.LevelUp {
              string apiEndpoint
             , string parameters
             , string method
-            , string unixTimestamp = ""
+            , string postData = ""
             , int rangeStart = 0, int rangeEnd = 0
             , bool async = false) {
             System.Windows.Forms.Cursor.Current = Cursors.WaitCursor;
@@ -413,18 +408,16 @@ namespace Talnelia.Revit.LevelUp {
                 webRequest.UserAgent = "TALNELIA BIM 360 Glue Add in";
 
                 if(method != METHOD_GET_J && method != METHOD_GET_X) {
-                    WriteResposeParametersToRequestStream(webRequest, unixTimestamp);
+                    WriteResposeParametersToRequestStream(webRequest, postData);
                 }
 
                 // now execute web request
                 System.Net.HttpWebResponse webResponse = null;
                 webRequest.Timeout = 30000;  //  30 seconds
-
-                DateTime now = System.DateTime.Now;
                 if(async) {
                     // This async path is not tracked in loginAsyncResult, so this method does not
                     // block overlapping calls.
-                    IAsyncResult asyncResult = webRequest.BeginGetResponse(QALoginResponseCallback, null);
+                    webRequest.BeginGetResponse(QALoginResponseCallback, null);
                 } else {
                     webResponse = (System.Net.HttpWebResponse)webRequest.GetResponse(); // executin request
                     //webResponse parameter from response
@@ -502,7 +495,7 @@ namespace Talnelia.Revit.LevelUp {
         }
         public string LoginName {
             get {
-                return gluePartnerUserName2;
+                return glueLoginName;
             }
         }
         public bool IsLoggedIn {
@@ -549,10 +542,10 @@ namespace Talnelia.Revit.LevelUp {
                 && gluePartnerUserId.Length > 0) {
                 //Login Call
                 if(LoginCall(glueCompanyId, gluePartnerUserId, gluePassword,
-                             apiKey, apiSecretKey, ref gluePartnerUserName2, ref warning))
+                             apiKey, apiSecretKey, ref glueLoginName, ref warning))
                 {
                     //login Succesful
-                    loginName = gluePartnerUserName2;
+                    loginName = glueLoginName;
                     companyId = glueCompanyId;
                     return true;
                 }
@@ -716,7 +709,6 @@ namespace Talnelia.Revit.LevelUp {
             return false;
         }
         public glue_folder_node[] ReadOneProject(string projectId) {
-            string unixTimeStamp = GetUNIXEpochTimestamp().ToString();
             string params1 = ComputeCipherTextWithToken();
             params1 += "&search_term=";
             params1 = params1 + "&projectId=" + projectId;
@@ -849,7 +841,7 @@ namespace Talnelia.Revit.LevelUp {
             string paramsData = ComputeCipherTextWithToken();
             paramsData = paramsData + "&modelId=" + modelId;
             paramsData = paramsData + "&folderId=" + destinationFolderId;
-            // The POST form travels in the unixTimestamp argument. Success needs an OK status and
+            // The POST form travels in the postData argument. Success needs an OK status and
             // a non-empty body.
             glueResponse myResponse = ExecuteCallGet(modelMoveAndOverWrite, "", METHOD_POST_J,
                                                     paramsData, 0, 0, false, 0);
@@ -974,7 +966,7 @@ namespace Talnelia.Revit.LevelUp {
             long fileSize = (new System.IO.FileInfo(pathFile)).Length;
             glueResponse response = null;
             long chunkStartIndex = 0;
-            long byteArrPdfFilepathRunningIndex = 0;
+            long bytesSent = 0;
             int unuploadedChunkNumberIntParameter = 1;
             // The count is rounded up, as the loop sends it: 5,000,000 bytes give 3 chunks
             // (2,000,000 + 2,000,000 + 1,000,000), 2,000,000 bytes give 1.
@@ -992,7 +984,7 @@ namespace Talnelia.Revit.LevelUp {
             }
             for(int i = 0; i < fileSize; i += chunkSize) {
                 long chunkLength;
-                long fileSizeRemaining = fileSize - byteArrPdfFilepathRunningIndex;
+                long fileSizeRemaining = fileSize - bytesSent;
                 if(fileSizeRemaining > chunkSize) {
                     chunkLength = chunkSize;
                 } else {
@@ -1019,9 +1011,9 @@ namespace Talnelia.Revit.LevelUp {
                         //File uploadsuccessful
                         System.Web.Script.Serialization.JavaScriptSerializer jss = 
                                               new System.Web.Script.Serialization.JavaScriptSerializer();
-                        model_upload_response_v1 discard = jss.Deserialize<model_upload_response_v1>(response.responseBody);
-                        modelId = discard.model_id;
-                        modelVersionId = discard.model_version_id;
+                        model_upload_response_v1 uploadResponse = jss.Deserialize<model_upload_response_v1>(response.responseBody);
+                        modelId = uploadResponse.model_id;
+                        modelVersionId = uploadResponse.model_version_id;
                     }
                 } else {
                     //Upload Failure
@@ -1036,7 +1028,7 @@ namespace Talnelia.Revit.LevelUp {
                                       , MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
                 chunkStartIndex += chunkLength;
-                byteArrPdfFilepathRunningIndex += chunkLength;
+                bytesSent += chunkLength;
                 unuploadedChunkNumberIntParameter++;
             }//for loop
 
@@ -1085,8 +1077,6 @@ namespace Talnelia.Revit.LevelUp {
 
         private void WriteGlueApiRequestHeaders(ref RestRequest webRequest) {
 
-            RestRequest myrequest = webRequest;
-
             var unixTimeStamp = GetUNIXEpochTimestamp().ToString();
 
             var cipherText = ComputeCipherText(unixTimeStamp);
@@ -1094,13 +1084,11 @@ namespace Talnelia.Revit.LevelUp {
             // These go in as GetOrPost parameters, so RestSharp puts them in the form body for
             // POST and in the query string for GET, not in headers. Timestamp and signature share
             // one value, as ComputeCipherText requires.
-            IRestRequest cid = myrequest.AddParameter("companyId", glueCompanyId);
-            IRestRequest apk = myrequest.AddParameter("apiKey", apiKey);
-            IRestRequest uix = myrequest.AddParameter("timestamp", unixTimeStamp);
-            IRestRequest gsi = myrequest.AddParameter("signature", cipherText);
-            IRestRequest gat = myrequest.AddParameter("authToken", glueAuthenticationToken);
-
-            webRequest = myrequest;
+            webRequest.AddParameter("companyId", glueCompanyId);
+            webRequest.AddParameter("apiKey", apiKey);
+            webRequest.AddParameter("timestamp", unixTimeStamp);
+            webRequest.AddParameter("signature", cipherText);
+            webRequest.AddParameter("authToken", glueAuthenticationToken);
         }
 
         public bool Merge(string projectId, string mergedModelName,
@@ -1114,14 +1102,11 @@ namespace Talnelia.Revit.LevelUp {
             WriteGlueApiRequestHeaders(ref myrequest);
 
             //Parameters: projectId,modelName, and modelTransformations
-            IRestRequest pid = myrequest
-                              .AddParameter("projectId", projectId);
-            IRestRequest man = myrequest
-                              .AddParameter("modelName", mergedModelName);
+            myrequest.AddParameter("projectId", projectId);
+            myrequest.AddParameter("modelName", mergedModelName);
 
-            IRestRequest mt = myrequest
-                              .AddParameter("modelTransformations",
-                              modelTransformations);
+            myrequest.AddParameter("modelTransformations",
+                                   modelTransformations);
 
             // RestSharp's Execute does not throw on transport errors; StatusCode is then 0 and
             // Content is empty. errorMessage receives Content on success too, and DoMergeCall
@@ -1199,9 +1184,7 @@ namespace Talnelia.Revit.LevelUp {
             lst.Add(u_t2);
 
             System.Web.Script.Serialization.JavaScriptSerializer jss = new System.Web.Script.Serialization.JavaScriptSerializer();
-            string modelTransformationParameters = jss.Serialize(lst);
-
-            return modelTransformationParameters;
+            return jss.Serialize(lst);
         }
         System.Uri webGluehostUrlToUri() {
             // Appends "/" at most once and keeps it in the field, so repeated calls leave the URL
@@ -1224,20 +1207,20 @@ namespace Talnelia.Revit.LevelUp {
 
             webRequest.Method = Method.GET;
 
-            IRestRequest cid = webRequest.AddParameter("companyId", glueCompanyId);
-            IRestRequest apk = webRequest.AddParameter("apiKey", apiKey);
+            webRequest.AddParameter("companyId", glueCompanyId);
+            webRequest.AddParameter("apiKey", apiKey);
 
             var unixTimeStamp = GetUNIXEpochTimestamp().ToString();
 
-            IRestRequest uix = webRequest.AddParameter("timestamp", unixTimeStamp);
+            webRequest.AddParameter("timestamp", unixTimeStamp);
 
             var cipherText = ComputeCipherText(unixTimeStamp);
 
-            IRestRequest gsi = webRequest.AddParameter("signature", cipherText);
+            webRequest.AddParameter("signature", cipherText);
 
-            IRestRequest gat = webRequest.AddParameter("authToken", glueAuthenticationToken);
+            webRequest.AddParameter("authToken", glueAuthenticationToken);
 
-            IRestRequest mod = webRequest.AddParameter("modelId", fileUrn);
+            webRequest.AddParameter("modelId", fileUrn);
 
             IRestResponse webResponse = webapi.Execute(webRequest);
 
@@ -1252,8 +1235,7 @@ namespace Talnelia.Revit.LevelUp {
 
             ModelInfo info = jss.Deserialize<ModelInfo>(webResponse.Content);
 
-            string ms_id = info.model_version_id;
-            return ms_id;
+            return info.model_version_id;
         }
 
         /// <summary>
