@@ -43,7 +43,7 @@ namespace Talnelia.Revit.LevelUp
         private System.Windows.Forms.Label label_Title;
         private System.Windows.Forms.DataGridView dataGridViewMainTable;
         private System.Windows.Forms.Button button_Browse;
-        private System.Windows.Forms.Button button_Preview;
+        private System.Windows.Forms.Button button_Export;
         private System.Windows.Forms.Label textBoxDestinationFolder;
         private System.Windows.Forms.DataGridViewCheckBoxColumn Column_Check;
         private System.Windows.Forms.DataGridViewTextBoxColumn Column_ViewName;
@@ -99,7 +99,7 @@ namespace Talnelia.Revit.LevelUp
             {
                 string versionNumber = _commandData.Application.Application.VersionNumber;
                 System.Windows.Forms.MessageBox.Show("Navisworks Export is not available for Revit " + versionNumber + ". This add-in does not support exporting Navisworks Files for Revit 2021", "Export Navisworks");
-                button_Preview.Enabled = false;
+                button_Export.Enabled = false;
                 Close();
             }
             // These offsets between the form and the grid are kept so that
@@ -159,9 +159,9 @@ namespace Talnelia.Revit.LevelUp
                 // appended in order after Clear.
                 dataGridViewMainTable.Rows.Add(row);
 
-                dataGridViewMainTable.Rows[rowIndex].Cells[1].ReadOnly = true;
-                dataGridViewMainTable.Rows[rowIndex].Cells[2].ReadOnly = true;
-                dataGridViewMainTable.Rows[rowIndex].Cells[3].ReadOnly = true;
+                dataGridViewMainTable.Rows[rowIndex].Cells[COLUMN_VIEWNAME].ReadOnly = true;
+                dataGridViewMainTable.Rows[rowIndex].Cells[COLUMN_FILENAME].ReadOnly = true;
+                dataGridViewMainTable.Rows[rowIndex].Cells[COLUMN_STATUS].ReadOnly = true;
                 rowIndex++;
             }
         }
@@ -226,21 +226,21 @@ namespace Talnelia.Revit.LevelUp
 
             // Status text from an earlier run is wiped so that only rows exported in this run show
             // "Completed".
-            _clearIndex(3);
+            _clearIndex(COLUMN_STATUS);
             foreach (DataGridViewRow row in dataGridViewMainTable.Rows)
             {
                 if (row.Cells != null && row.Cells.Count > 0)
                 {
-                    if (_checkSelected(row.Cells[0]))
+                    if (_checkSelected(row.Cells[COLUMN_CHECK]))
                     {
                         // rowIndex counts every row, ticked or not, so it matches the row's
                         // position in the grid for scrolling.
                         ClassUtility.ScrollToVisible(dataGridViewMainTable, pageRowCount, rowIndex);
                         View3D view = _getView(row.Tag);
 
-                        row.Cells[3].Value = "In progress...";
-                        row.Cells[3].Style.ForeColor = System.Drawing.Color.Yellow;
-                        row.Cells[3].Style.BackColor = System.Drawing.Color.Red;
+                        row.Cells[COLUMN_STATUS].Value = "In progress...";
+                        row.Cells[COLUMN_STATUS].Style.ForeColor = System.Drawing.Color.Yellow;
+                        row.Cells[COLUMN_STATUS].Style.BackColor = System.Drawing.Color.Red;
                         // The export runs synchronously on the UI thread, so no paint messages are
                         // processed while it works. Update forces the grid to repaint now so that
                         // "In progress..." is visible during the export and "Completed" right
@@ -249,9 +249,9 @@ namespace Talnelia.Revit.LevelUp
 
                         _classMain.ExportView3D(view, textBoxDestinationFolder.Text);
 
-                        row.Cells[3].Value = "Completed";
-                        row.Cells[3].Style.ForeColor = System.Drawing.Color.Green;
-                        row.Cells[3].Style.BackColor = System.Drawing.Color.White;
+                        row.Cells[COLUMN_STATUS].Value = "Completed";
+                        row.Cells[COLUMN_STATUS].Style.ForeColor = System.Drawing.Color.Green;
+                        row.Cells[COLUMN_STATUS].Style.BackColor = System.Drawing.Color.White;
                         dataGridViewMainTable.Update();
                     }
                 }
@@ -269,11 +269,11 @@ namespace Talnelia.Revit.LevelUp
             string s = "";
             foreach (DataGridViewRow row in dataGridViewMainTable.Rows)
             {
-                if (row.Cells != null && row.Cells.Count > 2)
+                if (row.Cells != null && row.Cells.Count > COLUMN_FILENAME)
                 {
-                    if (_checkSelected(row.Cells[0]))
+                    if (_checkSelected(row.Cells[COLUMN_CHECK]))
                     {
-                        v = ClassUtility.GetGridViewCellText(row.Cells[2]);
+                        v = ClassUtility.GetGridViewCellText(row.Cells[COLUMN_FILENAME]);
                         if (v != null && v.Length > 0)
                         {
                             // The path is built by joining the folder label text and the file-name
@@ -345,7 +345,7 @@ namespace Talnelia.Revit.LevelUp
         /// <summary>
         /// Opens the help article in the default browser. It is wired to the Help button.
         /// </summary>
-        private void Linklabel_ViewError_Click(object sender, EventArgs e)
+        private void Button_Help_Click(object sender, EventArgs e)
         {
             System.Diagnostics.Process.Start("https://help.example/article/7470-export-3d-navisworks-error-13000");
         }
@@ -372,7 +372,7 @@ namespace Talnelia.Revit.LevelUp
             this.Column_FileName = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.Column_Status = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.button_Browse = new System.Windows.Forms.Button();
-            this.button_Preview = new System.Windows.Forms.Button();
+            this.button_Export = new System.Windows.Forms.Button();
             this.textBoxDestinationFolder = new System.Windows.Forms.Label();
             this.check_CheckAll = new System.Windows.Forms.CheckBox();
             this.pictureBox_Icon = new System.Windows.Forms.PictureBox();
@@ -462,17 +462,17 @@ namespace Talnelia.Revit.LevelUp
             this.button_Browse.UseVisualStyleBackColor = true;
             this.button_Browse.Click += new System.EventHandler(this.Button_Browse_Click);
             // 
-            // button_Preview
+            // button_Export
             // 
-            this.button_Preview.DialogResult = System.Windows.Forms.DialogResult.OK;
-            this.button_Preview.Font = new System.Drawing.Font("Microsoft Sans Serif", 8F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.button_Preview.Location = new System.Drawing.Point(490, 507);
-            this.button_Preview.Name = "button_Preview";
-            this.button_Preview.Size = new System.Drawing.Size(106, 41);
-            this.button_Preview.TabIndex = 9;
-            this.button_Preview.Text = "Export";
-            this.button_Preview.UseVisualStyleBackColor = true;
-            this.button_Preview.Click += new System.EventHandler(this._export);
+            this.button_Export.DialogResult = System.Windows.Forms.DialogResult.OK;
+            this.button_Export.Font = new System.Drawing.Font("Microsoft Sans Serif", 8F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.button_Export.Location = new System.Drawing.Point(490, 507);
+            this.button_Export.Name = "button_Export";
+            this.button_Export.Size = new System.Drawing.Size(106, 41);
+            this.button_Export.TabIndex = 9;
+            this.button_Export.Text = "Export";
+            this.button_Export.UseVisualStyleBackColor = true;
+            this.button_Export.Click += new System.EventHandler(this._export);
             // 
             // textBoxDestinationFolder
             // 
@@ -517,7 +517,7 @@ namespace Talnelia.Revit.LevelUp
             this.button_Help.TabIndex = 25;
             this.button_Help.Text = "Help";
             this.button_Help.UseVisualStyleBackColor = true;
-            this.button_Help.Click += new System.EventHandler(this.Linklabel_ViewError_Click);
+            this.button_Help.Click += new System.EventHandler(this.Button_Help_Click);
             // 
             // button_Cancel
             // 
@@ -550,7 +550,7 @@ namespace Talnelia.Revit.LevelUp
             this.Controls.Add(this.pictureBox_Icon);
             this.Controls.Add(this.check_CheckAll);
             this.Controls.Add(this.textBoxDestinationFolder);
-            this.Controls.Add(this.button_Preview);
+            this.Controls.Add(this.button_Export);
             this.Controls.Add(this.button_Browse);
             this.Controls.Add(this.dataGridViewMainTable);
             this.Controls.Add(this.label_Title);
