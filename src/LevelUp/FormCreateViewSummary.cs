@@ -60,7 +60,7 @@ namespace Talnelia.Revit.LevelUp
                 // so the user can still accept the creation.
                 FillInTemplateCell(ref _newCell, view3DTemplate);
                 _newRow.Cells.Add(_newCell);
-                int j = dataGridView1.Rows.Add(_newRow);
+                dataGridView1.Rows.Add(_newRow);
 
                 // Second Row
                 _newRow = new DataGridViewRow();
@@ -95,7 +95,7 @@ namespace Talnelia.Revit.LevelUp
                     FillInTemplateCell(ref _newCell, floorPlanTemplate);
                     _newRow.Cells.Add(_newCell);
                 }
-                int k = dataGridView1.Rows.Add(_newRow);
+                dataGridView1.Rows.Add(_newRow);
             }
         }
 

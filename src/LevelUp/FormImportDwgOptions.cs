@@ -25,7 +25,7 @@ namespace Talnelia.Revit.LevelUp
         private Label lbMessage;
         private Button buttonConfirm;
         private Button buttonCancel;
-        private Document doc;
+        private Document _externalDocument;
 
         private IContainer components = null;
         /// <summary>
@@ -59,7 +59,7 @@ namespace Talnelia.Revit.LevelUp
         private void FormImportDwgOptions_FormClosed(object sender, FormClosedEventArgs e)
         {
             // The external file is read only while the dialog is open.
-            if (doc != null) doc.Close();
+            if (_externalDocument != null) _externalDocument.Close();
         }
 
         private void GetClosedRevitFile(ExternalCommandData commandData, string externalFilename)
@@ -70,7 +70,7 @@ namespace Talnelia.Revit.LevelUp
             // If the open fails, the error is shown and the grid stays empty.
             try
             {
-                doc = commandData.Application.Application.OpenDocumentFile(externalFilename);
+                _externalDocument = commandData.Application.Application.OpenDocumentFile(externalFilename);
 
                 newDocOpened = true;
             }
@@ -82,7 +82,7 @@ namespace Talnelia.Revit.LevelUp
             if (newDocOpened)
             {
                 IList<string> predefinedSetupNames =
-                     DWGExportOptions.GetPredefinedSetupNames(doc);
+                     DWGExportOptions.GetPredefinedSetupNames(_externalDocument);
 
 
                 LoadDWGPredefinedSetupNames(predefinedSetupNames);
@@ -91,7 +91,6 @@ namespace Talnelia.Revit.LevelUp
 
         private void LoadDWGPredefinedSetupNames(IList<string> predefinedSetupNames)
         {
-            int rowIndex = 0;
 
 
             // Every setup starts ticked, and its new name defaults to the predefined name.
@@ -103,27 +102,26 @@ namespace Talnelia.Revit.LevelUp
 
                 cell.Value = true;
 
-                var retIndex = row.Cells.Add(cell);
+                row.Cells.Add(cell);
 
 
                 var cell1 = new DataGridViewTextBoxCell();
 
                 cell1.Value = setupName;
 
-                var retIndex1 = row.Cells.Add(cell1);
+                row.Cells.Add(cell1);
 
 
                 var cell2 = new DataGridViewTextBoxCell();
 
                 cell2.Value = setupName;
 
-                var retIndex2 = row.Cells.Add(cell2);
+                row.Cells.Add(cell2);
 
 
-                int index = dataGridView1.Rows.Add(row);
+                dataGridView1.Rows.Add(row);
 
 
-                rowIndex++;
             }
 
 
@@ -136,14 +134,14 @@ namespace Talnelia.Revit.LevelUp
 
             string predefinedSetupName, newSetupName;
 
-            // The setups are written to the active document; the field doc holds the external
-            // source file.
+            // The setups are written to the active document; the field _externalDocument holds the
+            // external source file.
             var doc = _commandData.GetActiveDocument();
 
 
             Transaction trans1 = new Transaction(doc, "Export dwg option");
 
-            TransactionStatus transactionStatus = trans1.Start();
+            trans1.Start();
 
             try
             {
@@ -163,13 +161,13 @@ namespace Talnelia.Revit.LevelUp
                 }
 
 
-                transactionStatus = trans1.Commit();
+                trans1.Commit();
 
             }
             catch(Exception ex)
             {
                 // The error text goes to the message label, and the dialog stays open.
-                transactionStatus = trans1.RollBack();
+                trans1.RollBack();
 
                 lbMessage.Text = ex.Message;
                 DialogResult = DialogResult.None;
@@ -178,19 +176,19 @@ namespace Talnelia.Revit.LevelUp
         }
 
         /// <summary>
-        /// Reads the options from the external file in this.doc and writes the new setting into the
-        /// doc parameter.
+        /// Reads the options from the external file in _externalDocument and writes the new setting
+        /// into the doc parameter.
         /// </summary>
         private void CreateDwgExportOption(string predefinedSetupName, string newSetupName, Document doc)
         {
             // Load default DWG export options
             DWGExportOptions dwgExportOptions =
-                DWGExportOptions.GetPredefinedOptions(this.doc,
+                DWGExportOptions.GetPredefinedOptions(_externalDocument,
                     predefinedSetupName);
 
 
             // Use predefined export settings above to create a new setting
-            ExportDWGSettings exportDWGSettings = ExportDWGSettings.Create(
+            ExportDWGSettings.Create(
                 doc, newSetupName, dwgExportOptions);
         }
 

@@ -39,23 +39,22 @@ namespace Talnelia.Revit.LevelUp
 		private void FillTheList<T>(ClassMain RevitObject, Document theDocument, ListBox theList, bool isCeilingPlan=false) where T : Autodesk.Revit.DB.View
 		{
 			List<T> theTemplates = RevitObject.GetViewTemplates<T>(theDocument, isCeilingPlan);
-			NameAndIdForList theList1 = null;
+			NameAndIdForList theItem = null;
 			// Clearing first means a refill never duplicates entries.
 			theList.Items.Clear();
 			if (theTemplates != null)
 			{
 				foreach (T ThisView in theTemplates)
 				{
-					theList1 = null;
-					theList1 = ClassUtility.ViewForList<T>(ThisView);
+					theItem = ClassUtility.ViewForList<T>(ThisView);
 					// Views that ClassUtility cannot wrap are skipped.
-					if (theList1 != null) theList.Items.Add(theList1);
+					if (theItem != null) theList.Items.Add(theItem);
 				}
 			}
 		}
 		private void cmdImport_Click(object sender, EventArgs e)
 		{
-			NameAndIdForList theItem1 = null;
+			NameAndIdForList theItem = null;
 			// Rebuilt from the queue on each click, so removed entries are not copied.
 			_IdsToCopy.Clear();
 			foreach (object theObj in lstViewsWithTemplates.Items)
@@ -63,8 +62,8 @@ namespace Talnelia.Revit.LevelUp
 				// Only typed entries are taken; anything else in the queue is ignored.
 				if ((theObj != null) && (theObj is NameAndIdForList_Extended))
 				{
-					theItem1 = theObj as NameAndIdForList_Extended;
-					_IdsToCopy.Add(theItem1.Id);
+					theItem = theObj as NameAndIdForList_Extended;
+					_IdsToCopy.Add(theItem.Id);
 				}
 			}
 			// The source document is closed before the dialog returns, so the Document property
@@ -83,19 +82,18 @@ namespace Talnelia.Revit.LevelUp
 				{
 					try
 					{
-						ICollection<ElementId> elementsCopied = ElementTransformUtils.CopyElements(
+						ElementTransformUtils.CopyElements(
 							_Document, _IdsToCopy, _CurrentDoc,
 							null, new CopyPasteOptions());
-						TransactionStatus tStatus = trans.Commit();
+						trans.Commit();
 						Success = true;
 					}
 					catch (Exception ex)
 					{
 						// Any copy failure rolls back so the current project is left unchanged,
 						// and the message is shown.
-						TransactionStatus tStatus = trans.RollBack();
-						TaskDialogResult theResult =
-							TaskDialog.Show("Error Copying Templates", ex.Message);
+						trans.RollBack();
+						TaskDialog.Show("Error Copying Templates", ex.Message);
 					}
 				}
 			}
@@ -153,7 +151,7 @@ namespace Talnelia.Revit.LevelUp
 				}
 				else
 				{
-					int index = lstViewsWithTemplates.Items.Add(new NameAndIdForList_Extended(selected, type));
+					lstViewsWithTemplates.Items.Add(new NameAndIdForList_Extended(selected, type));
 				}
 			}
 			// Import is enabled only while at least one template is queued.

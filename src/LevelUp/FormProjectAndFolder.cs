@@ -217,9 +217,9 @@ namespace Talnelia.Revit.LevelUp
       {
         // Columns are added inside the success branch. With no projects the cleared list shows no
         // headers at all.
-        ColumnHeader columnProject = listView_Project_List.Columns.Add( "Project Name", 300 );
+        listView_Project_List.Columns.Add( "Project Name", 300 );
         listView_Project_List.Columns.Add( "Created", 200 );
-        ColumnHeader columnId =  listView_Project_List.Columns.Add( "Project Id", 350 );
+        listView_Project_List.Columns.Add( "Project Id", 350 );
 
         foreach ( project_info_response_v1 project in srProjects )
         {
@@ -232,9 +232,9 @@ namespace Talnelia.Revit.LevelUp
           // back from SubItems[1], so the column order must stay the same.
           subitem1.Tag = project.project_id;
 
-          ListViewItem.ListViewSubItem subitem2 = item1.SubItems.Add( subitem1 );
+          item1.SubItems.Add( subitem1 );
 
-          ListViewItem item2 = listView_Project_List.Items.Add( item1 );
+          listView_Project_List.Items.Add( item1 );
         }
       }
     }
@@ -348,7 +348,6 @@ namespace Talnelia.Revit.LevelUp
     private void treeView_MouseClick( object sender,
       MouseEventArgs e )
     {
-      TreeNode node = treeView.SelectedNode;
     }
 
     /// <summary>

@@ -232,7 +232,7 @@ namespace Talnelia.Revit.LevelUp
 
                             // The ids come from the import dialog and belong to sourceDoc; a null
                             // transform copies between documents with no offset.
-                            ICollection<ElementId> newIds = ElementTransformUtils.CopyElements(sourceDoc,
+                            ElementTransformUtils.CopyElements(sourceDoc,
                                 theDlg.ElementIds,
                                 doc,
                                 null, //transform
@@ -246,14 +246,14 @@ namespace Talnelia.Revit.LevelUp
                         {
                             // Rolling back leaves the open model unchanged when any element fails
                             // to copy.
-                            TransactionStatus rollBackStatus = setTransaction.RollBack();
+                            setTransaction.RollBack();
 
-                            TaskDialogResult thestatus = TaskDialog.Show("Error occurred", ex.Message);
+                            TaskDialog.Show("Error occurred", ex.Message);
                         }
                     }
 
                     setTransaction.Dispose();
-                    bool closeStatus = sourceDoc.Close();
+                    sourceDoc.Close();
 
                     if (isSucceeded)
                     {
