@@ -104,9 +104,7 @@ namespace Talnelia.Revit.LevelUp
 
         public static void PopulateComboBox<T>(DataGridViewComboBoxCell comboBox, List<T> viewList)
         {
-            ElementId levelId = ElementId.InvalidElementId;
-
-            PopulateComboBox(comboBox, viewList, levelId);
+            PopulateComboBox(comboBox, viewList, ElementId.InvalidElementId);
         }
 
 
@@ -288,7 +286,7 @@ namespace Talnelia.Revit.LevelUp
             // comparison ignores case. For example, "Level+1" matches "level 1".
             string nameNew1 = nameInGlue.Replace('+', ' ');
 
-            return (String.Compare(nameNew1, nameAppears, true) == 0) ? true : false;
+            return String.Compare(nameNew1, nameAppears, true) == 0;
         }
 
 

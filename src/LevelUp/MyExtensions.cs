@@ -20,7 +20,6 @@ namespace Talnelia.Revit.LevelUp
         /// </summary>
         public static void PickedBoxMinMax(this PickedBox pickedBox, ref UV min, ref UV max)
         {
-            double uv_min_x, uv_min_y, uv_max_x, uv_max_y;
             double x1, y1, x2, y2;
 
 
@@ -51,13 +50,8 @@ namespace Talnelia.Revit.LevelUp
                 y2 = pickedBox.Max.Y;
             }
 
-            uv_min_x = x1;
-            uv_min_y = y1;
-            uv_max_x = x2;
-            uv_max_y = y2;
-
-            min = new UV(uv_min_x, uv_min_y);
-            max = new UV(uv_max_x, uv_max_y);
+            min = new UV(x1, y1);
+            max = new UV(x2, y2);
 
 
             return;
