@@ -223,7 +223,7 @@ namespace Talnelia.Revit.LevelUp
 
         public ViewPlan NewFloorPlanView(
             string levelName,
-            ElementId levelId, ElementId levelId2,
+            ElementId levelId, ElementId topLevelId,
             double baseLevelElevation,
             double offset,
             ElementId viewFamilyTypeId,
@@ -264,7 +264,7 @@ namespace Talnelia.Revit.LevelUp
                     // When there is no next level (the caller passes the same id or an invalid
                     // one), only half the offset goes to the cut plane. For example, an offset of
                     // 4.0 puts the cut plane 2.0 above the level.
-                    if (levelId2 == levelId || levelId2 == ElementId.InvalidElementId)
+                    if (topLevelId == levelId || topLevelId == ElementId.InvalidElementId)
                     {
                         viewRange.SetOffset(PlanViewPlane.CutPlane, offset / 2.0);
                     }
@@ -355,7 +355,7 @@ namespace Talnelia.Revit.LevelUp
         //==========================================================================
         public ViewPlan NewCeilingView(
             string levelName,
-            ElementId levelId, ElementId levelId2,
+            ElementId levelId, ElementId topLevelId,
             double baseLevelElevation,
             double maxZ,
             double offset,
@@ -390,7 +390,7 @@ namespace Talnelia.Revit.LevelUp
                     viewRange.SetLevelId(PlanViewPlane.CutPlane, PlanViewRange.Current);
                     // For the top level, the top and depth planes are unlimited so the roof and
                     // everything above it can be seen. Otherwise they stop at the level above.
-                    if (levelId2 == levelId || levelId2 == ElementId.InvalidElementId)
+                    if (topLevelId == levelId || topLevelId == ElementId.InvalidElementId)
                     {
                         viewRange.SetLevelId(PlanViewPlane.TopClipPlane, PlanViewRange.Unlimited);
                         viewRange.SetLevelId(PlanViewPlane.ViewDepthPlane, PlanViewRange.Unlimited);
@@ -775,7 +775,7 @@ namespace Talnelia.Revit.LevelUp
         public View3D NewView3DLevelBased(
             string levelName,
             PickedBox pickBox,
-            double elevation1, double elevation2, ref double maxZ,
+            double bottomElevation, double topElevation, ref double maxZ,
             ElementId viewTemplateId,
             ElementId levelId, ElementId levelNextId)
         {
@@ -820,13 +820,13 @@ namespace Talnelia.Revit.LevelUp
                         // constructor, turning level elevations into section box coordinates. For
                         // example, levels at 10 and 20 with a base elevation of 2 give Z from 8 to
                         // 18.
-                        elevation1 -= basePointElevation;
-                        elevation2 -= basePointElevation;
+                        bottomElevation -= basePointElevation;
+                        topElevation -= basePointElevation;
 
                         boundingBox1.set_Bounds(0, new XYZ(boundingBox1.Min.X, boundingBox1.Min.Y,
-                            elevation1));
+                            bottomElevation));
                         boundingBox1.set_Bounds(1, new XYZ(boundingBox1.Max.X, boundingBox1.Max.Y,
-                            elevation2));
+                            topElevation));
 
                         view3D.SetSectionBox(boundingBox1);
                         view3D.SetOrientation(viewOrientation);

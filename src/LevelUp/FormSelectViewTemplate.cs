@@ -113,7 +113,7 @@ namespace Talnelia.Revit.LevelUp
             foreach (var item in availViews)
             {
 
-                object t = item as System.Object;
+                object t = item;
 
                 if (t is View)
                 {

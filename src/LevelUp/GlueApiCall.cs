@@ -1143,43 +1143,43 @@ namespace Talnelia.Revit.LevelUp {
         /// <summary>to set unit and transformation information by json format and return it to "modelTransformationsJson" 
         /// 
         /// </summary>
-        /// <param name="viewModelVersionID"></param>
-        /// <param name="viewModelVersionID1"></param>
+        /// <param name="view2dModelId"></param>
+        /// <param name="view3dModelId"></param>
         /// <param name="unit2D"></param>
         /// <returns></returns>
-        private string modelTransformationsJson_(string viewModelVersionID, string viewModelVersionID1, Autodesk.Revit.DB.ExportUnit unit2D) {
+        private string modelTransformationsJson_(string view2dModelId, string view3dModelId, Autodesk.Revit.DB.ExportUnit unit2D) {
 
             // Each id is resolved to its version id, and a failed lookup yields null, which is
             // serialized as a null Media. Elevation is always 0 here.
-            string viewModelVersionIDEncoded = GetBIMGlueIdentifierByProjectFileUrn(viewModelVersionID);
-            string viewModelVersionIDEncoded1 = GetBIMGlueIdentifierByProjectFileUrn(viewModelVersionID1);
+            string view2dModelVersionId = GetBIMGlueIdentifierByProjectFileUrn(view2dModelId);
+            string view3dModelVersionId = GetBIMGlueIdentifierByProjectFileUrn(view3dModelId);
 
             return modelTransformationsJson(
-                                             viewModelVersionIDEncoded, viewModelVersionIDEncoded1,
+                                             view2dModelVersionId, view3dModelVersionId,
                                              unit2D, 0);
         }
         /// <summary>Builds the model transformations json for the merge call
         /// </summary>
-        /// <param name="viewModelVersionIDEncoded"></param>
-        /// <param name="viewModelVersionIDEncoded1"></param>
+        /// <param name="view2dModelVersionId"></param>
+        /// <param name="view3dModelVersionId"></param>
         /// <param name="unit2D"></param>
         /// <param name="viewElevation"></param>
         /// <returns></returns>
-        private string modelTransformationsJson(string viewModelVersionIDEncoded,
-                                          string viewModelVersionIDEncoded1,
+        private string modelTransformationsJson(string view2dModelVersionId,
+                                          string view3dModelVersionId,
                                           Autodesk.Revit.DB.ExportUnit unit2D, double viewElevation = 0) {
             System.Collections.Generic.List<model_units_and_transformation> lst = new
                                            System.Collections.Generic.List<model_units_and_transformation>();
             model_units_and_transformation u_t1 = new model_units_and_transformation();
             set_basic_model_unit_and_transformation_info(ref u_t1, unit2D, viewElevation);
-            u_t1.Media = viewModelVersionIDEncoded;
+            u_t1.Media = view2dModelVersionId;
 
             // The order is fixed: the 2D entry first, then the 3D entry.
             lst.Add(u_t1);
             model_units_and_transformation u_t2 = new model_units_and_transformation();
             set_basic_model_unit_and_transformation_info(ref u_t2, Autodesk.Revit.DB.ExportUnit.Foot);
 
-            u_t2.Media = viewModelVersionIDEncoded1;
+            u_t2.Media = view3dModelVersionId;
 
             lst.Add(u_t2);
 
