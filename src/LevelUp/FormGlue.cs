@@ -455,7 +455,7 @@ namespace Talnelia.Revit.LevelUp
             {
                 if ( row.Cells != null && row.Cells.Count > 0 )
                 {
-                    if ( GetGridViewCellBool( row.Cells[0] ) == true ) // selected?
+                    if ( GetGridViewCellBool( row.Cells[(int)GridColumns.Select] ) == true ) // selected?
                     {
                         if ( ClassUtility.MergedModelExists( GetGridViewCellText( row.Cells[(int)GridColumns.ViewCode] ), _folderNodes ) )
                         {
@@ -487,7 +487,7 @@ namespace Talnelia.Revit.LevelUp
             {
                 if ( row.Cells != null && row.Cells.Count > 0 )
                 {
-                    if ( GetGridViewCellBool( row.Cells[0] ) == true ) // selected?
+                    if ( GetGridViewCellBool( row.Cells[(int)GridColumns.Select] ) == true ) // selected?
                     {
                         nToExport++;
                     }
