@@ -197,7 +197,7 @@ namespace Talnelia.Revit.LevelUp
             {
                 // Starts at StandardRowCount, so the first level gets 0 and an empty reference
                 // list, the second gets [first level], and so on.
-                int rowIndex = 2;
+                int rowIndex = StandardRowCount;
 
                 foreach (Level levelItem in list)
                 {
