@@ -297,13 +297,13 @@ namespace Talnelia.Revit.LevelUp
         /// <summary>
         /// Returns the row's View3D, or null when the tag is missing or holds another type.
         /// </summary>
-        private View3D _getView(object cellValue)
+        private View3D _getView(object tag)
         {
-            if (cellValue != null)
+            if (tag != null)
             {
-                if (cellValue is View3D)
+                if (tag is View3D)
                 {
-                    return cellValue as View3D;
+                    return tag as View3D;
                 }
             }
             return null;

@@ -49,7 +49,7 @@ namespace Talnelia.Revit.LevelUp
         #endregion
 
         // column of the combo box whose selection is being tracked
-        private int _prevKnownRowChanged;
+        private int _prevKnownColumnChanged;
 
         glue_folder_node[] _folderNodes;
 
@@ -472,11 +472,11 @@ namespace Talnelia.Revit.LevelUp
             return nToMerge > 0;
         }
 
-        private bool IsValidGuid( string viewId )
+        private bool IsValidGuid( string id )
         {
             // Only the length is checked: any id of 32 or more characters counts as valid, and its
-            // format is not examined. Throws if viewId is null, so the id fields start as "".
-            return viewId.Length >= 32;
+            // format is not examined. Throws if id is null, so the id fields start as "".
+            return id.Length >= 32;
         }
 
         // return the actual number of views exported for merging
@@ -608,7 +608,7 @@ namespace Talnelia.Revit.LevelUp
             string view2dCode = "";
             string view3dCode = "";
 
-            string naviworksFolder = "";
+            string mergedModelId = "";
             ExportUnit eu;
 
             string view2dFile = "";
@@ -680,7 +680,7 @@ namespace Talnelia.Revit.LevelUp
                                 MyUpdateExportStatus( string.Format( "2D: {0}, 3D: {1}", view2dFile, view3dFile ) );
                                 // viewPlanx2d is dereferenced here; this is reached only when both
                                 // uploads succeeded, which needs a non-empty 2D export file name.
-                                if ( _glueApiCall.DoMergeCall( gluefilename, view2dName, view3dName, eu, MyGetElevation( viewPlanx2d.ViewType, viewPlanx2d.GenLevel ), out viewRelatedComment, ref naviworksFolder ) == false  )
+                                if ( _glueApiCall.DoMergeCall( gluefilename, view2dName, view3dName, eu, MyGetElevation( viewPlanx2d.ViewType, viewPlanx2d.GenLevel ), out viewRelatedComment, ref mergedModelId ) == false  )
                                 {
                                     lblCurrentStep.Text = viewRelatedComment;
                                     rowOk = false;
@@ -694,7 +694,7 @@ namespace Talnelia.Revit.LevelUp
                                     // which the user agreed to in IfIShouldContinue.
                                     if ( IsValidGuid( _glueMergedFolderId ) )
                                     {
-                                        _glueApiCall.MoveModelCall( naviworksFolder, _glueMergedFolderId );
+                                        _glueApiCall.MoveModelCall( mergedModelId, _glueMergedFolderId );
                                     }
 
                                     nmerged++;
@@ -861,7 +861,7 @@ namespace Talnelia.Revit.LevelUp
                 int rowIndex = dataGridViewComboBoxEditingControl.EditingControlRowIndex;
                 int colIndex = dgViews.CurrentCell.ColumnIndex;
 
-                _prevKnownRowChanged = -1;
+                _prevKnownColumnChanged = -1;
 
                 if ( rowIndex >= 0 && rowIndex < dgViews.Rows.Count )
                 {
@@ -875,7 +875,7 @@ namespace Talnelia.Revit.LevelUp
                         // same row.
                         if ( colIndex == (int)GridColumns.ThreeDView ) // the selected 3D view drives the list of plan views
                         {
-                            _prevKnownRowChanged = colIndex;
+                            _prevKnownColumnChanged = colIndex;
                             dataGridViewComboBoxEditingControl.SelectedIndexChanged += new System.EventHandler( DrawingNumColumn_SelectedIndexChanged );
                         }
                     }

@@ -179,7 +179,7 @@ namespace Talnelia.Revit.LevelUp
             {
                 if ((i + 3) < dataGridView1.Rows.Count)
                 {
-                    lastCounter = GetLastUsedViewPlanTemplateRowIndex(i+1);
+                    lastCounter = GetLastUsedTopLevelIndex(i+1);
                     // With no stored match, the fallback is the level just below. That is the last
                     // entry of this row's list (levels 0..i-1).
                     if (lastCounter == -1)
@@ -194,7 +194,7 @@ namespace Talnelia.Revit.LevelUp
         /// Returns the index into levels of the stored top level for the given selection index, or
         /// -1 when the list is null, too short, or the stored level no longer exists.
         /// </summary>
-        int GetLastUsedViewPlanTemplateRowIndex(int targetRowIdx)
+        int GetLastUsedTopLevelIndex(int targetRowIdx)
         {
             if (lastUsedViewCreationSelection != null &&
                 lastUsedViewCreationSelection.Count > targetRowIdx)
@@ -336,7 +336,7 @@ namespace Talnelia.Revit.LevelUp
                 else if (rowIndex >= 2)
                 {
                     // An empty combo box gives InvalidElementId rather than null.
-                    topLevelId = GetLevelIdOrInvalid(EvaluateRowForComboBoxAndGetElementId(row.Cells[(int)ColumnLevelSelection.ElevationLevel]));
+                    topLevelId = GetLevelIdOrInvalid(EvaluateRowForComboBoxAndGetLevel(row.Cells[(int)ColumnLevelSelection.ElevationLevel]));
 
                     ViewCreationSelectionForOneLevel viewCreationSelection = new ViewCreationSelectionForOneLevel(
                         IsRowColumnChecked(row, ColumnLevelSelection.PlanView),
@@ -699,7 +699,7 @@ namespace Talnelia.Revit.LevelUp
             {
                 if ((level = CastOrDefault<Level>(row.Tag)) != null)
                 {
-                    topLevel = EvaluateRowForComboBoxAndGetElementId(row.Cells[(int)ColumnLevelSelection.ElevationLevel]);
+                    topLevel = EvaluateRowForComboBoxAndGetLevel(row.Cells[(int)ColumnLevelSelection.ElevationLevel]);
                     // With no reference level chosen, the row's own level is the top.
                     // GetTopElevation then adds offsetHeight instead of elevationOffset.
                     if (topLevel == null)
@@ -1094,17 +1094,17 @@ namespace Talnelia.Revit.LevelUp
         }
 
         /// <summary>
-        /// The parameter is a cell, not a value. Returns the selected Level, or null when the cell
-        /// is not a combo box or nothing is selected.
+        /// Returns the selected Level, or null when the cell is not a combo box or nothing is
+        /// selected.
         /// </summary>
-        Level EvaluateRowForComboBoxAndGetElementId(object cellValue)
+        Level EvaluateRowForComboBoxAndGetLevel(object cell)
         {
-            if (cellValue != null && cellValue is DataGridViewComboBoxCell)
+            if (cell != null && cell is DataGridViewComboBoxCell)
             {
-                DataGridViewComboBoxCell cellValueTyped = cellValue as DataGridViewComboBoxCell;
-                if (cellValueTyped != null && cellValueTyped.Value != null && cellValueTyped.Value is Level)
+                DataGridViewComboBoxCell comboBoxCell = cell as DataGridViewComboBoxCell;
+                if (comboBoxCell != null && comboBoxCell.Value != null && comboBoxCell.Value is Level)
                 {
-                    return cellValueTyped.Value as Level;
+                    return comboBoxCell.Value as Level;
                 }
             }
 
